@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SoundManager{
+
+    /// <summary>
+    /// This creates an empty "Sound" object with an AudioSource and no clip; the sound argument is
+    /// not used.
+    /// </summary>
+    public static void play(string sound){
+        GameObject gameObject = new GameObject("Sound");
+        AudioSource source = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
+    }
+
+}
