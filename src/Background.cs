@@ -12,6 +12,8 @@ public class Background : MonoBehaviour
 	public GameObject backgroundCirclePrefab;
 	public Game game;
 	public float windDirection;
+	public int circleCount = 20;
+	private BackgroundCircleLayer circles;
 	public Background()
 	{
 	}
@@ -21,6 +23,7 @@ public class Background : MonoBehaviour
 		this.game = game;
 		// Wind heading in radians, chosen once per game in the range 0 to 2π.
 		windDirection = Rand.getDouble(0, 2 * (float) Math.PI);
+		circles = new BackgroundCircleLayer(0);
 	}
 
 	public virtual void Start()
@@ -31,6 +34,21 @@ public class Background : MonoBehaviour
 	{
 		if (this.game == null || this.game.isGameOver())
 		{
+			return;
+		}
+		// The round's first circles spread over the view; later ones enter upwind as others leave.
+		bool initialCircles = circles.circles.Count == 0;
+		foreach (BackgroundCircle circle in circles.circles.ToArray())
+		{
+			if (circle == null) circles.remove(circle);
+		}
+		while (circles.circles.Count < circleCount)
+		{
+			GameObject o = (GameObject) Instantiate(backgroundCirclePrefab);
+			o.transform.parent = transform;
+			BackgroundCircle circle = (BackgroundCircle) o.GetComponent(typeof(BackgroundCircle));
+			circle.setGame(game, this, initialCircles);
+			circles.add(circle);
 		}
 	}
 

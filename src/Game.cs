@@ -74,7 +74,7 @@ public class Game : MonoBehaviour, DrawableInterface {
 		
 		globals.background.renderer.sharedMaterial.color = new Color(0f,0f,0f);
 		
-		difficulty = AchievementManager.fromDifficultyName(PlayerPrefs.GetString("difficulty", "normal"));
+		difficulty = AchievementManager.fromDifficultyName(PlayerPrefs.GetString("options-difficulty", "normal"));
 		
 		// CALCULATE VIEW DISTANCE
 		var zDistance = -globals.mainCamera.transform.localPosition.z;
@@ -384,12 +384,12 @@ public class Game : MonoBehaviour, DrawableInterface {
 		var level = getLevel();
 		if (level <= 5 && !Data.demo) {
 			// The level has already been raised, so level-1 names the level just finished.
-			// damageTaken is never reset here, so "_nodamage" counts all damage taken so far.
 			globals.social.reportAchievement("level_"+(level-1));
 			if (damageTaken == 0) globals.social.reportAchievement("level_"+(level-1)+"_nodamage");
 			if (totalDamageTaken == 0) globals.social.reportAchievement("level_"+(level-1)+"_flawless");
 			if (level-1 == 2 && Options.getDifficulty() == Difficulty.EXTREME) Options.unlockExtremeMode();
 		}
+		damageTaken = 0;
 		// Places the new cancer 750 further along z than any earlier cancer.
 		zOffset += 750;
 		cancerMesh.upgrade();

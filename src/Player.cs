@@ -456,6 +456,10 @@ public class Player : Drawable {
 		return (Vector3) lastLocs[(int) (lastLocs.length - 1 - pointsPast)];
 	}
 	
+	public virtual bool isDead() {
+		return health <= 0;
+	}
+	
 	public virtual bool isJumping() {
 		return (state == Movement.jumping || state == Movement.falling);
 	}

@@ -5,8 +5,7 @@ using UnityEngine;
 public class TextStroker : MonoBehaviour {
 
 	/// <summary>
-	/// The text color is changed and then set back before drawing, so the label uses the original
-	/// color and multiplier has no visible effect.
+	/// Draws the label with its text colour multiplied, then sets the style's colour back.
 	/// </summary>
 	public static void stroke(float x, float y, float w, float h, string text, GUIStyle style, float multiplier){
 		int originalSize = style.fontSize;
@@ -15,8 +14,8 @@ public class TextStroker : MonoBehaviour {
 		
 		Color newColor = new Color(originalColor.r * multiplier, originalColor.g * multiplier, originalColor.b * multiplier);
 		style.normal.textColor = newColor;
-		style.normal.textColor = originalColor;
 
 		GUI.Label(new Rect(x, y, w, h), text, style);
+		style.normal.textColor = originalColor;
 	}
 }

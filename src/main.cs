@@ -32,6 +32,7 @@ public class main : MonoBehaviour {
         gameObject.AddComponent("Game");
         game = (Game)GetComponent(typeof(Game));
         game.init(globals,color);
+        Logger.setGame(game);
         background.setGame(game);
     }
     public virtual void Update() {
