@@ -22,6 +22,7 @@ public class Host {
 	public Globals globals;
 	public Camera cam;
 	readonly TextWriter output;
+	bool debug;
 
 	public Host(string[] args, TextWriter output) {
 		this.output = output;
@@ -33,11 +34,13 @@ public class Host {
 				case "--press": Data.press = true; break;
 				case "--tradefair": Data.tradeFair = true; break;
 				case "--controller": Data.controller = true; break;
+				case "--debug": debug = true; break;
 				default: output.WriteLine("unknown option " + args[i]); break;
 			}
 		}
 		Screen.width = Data.screenWidth;
 		Screen.height = Data.screenHeight;
+		Directory.CreateDirectory("Assets");
 		Engine.BeginLoad();
 		Build();
 		Engine.EndLoad();
@@ -216,6 +219,20 @@ public class Host {
 		controllerScreen.cam = cam;
 
 		foreach (var screen in new[] { game, help, options, credits, demo, controller }) screen.SetActiveRecursively(false);
+		if (debug) BuildDebugViews();
+	}
+
+	// The debug views (--debug): spheres at the touches and a marker at the drag, and a test meteor moving along z.
+	void BuildDebugViews() {
+		var views = Make("touch debug");
+		Add<TouchInterpreter>(views);
+		var testMain = Add<TestMain>(views);
+		testMain.cam = cam;
+		testMain.spherePrefab = Engine.Prefab(Renderered("touch sphere"));
+		testMain.dragPrefab = Engine.Prefab(Renderered("drag marker"));
+		var meteor = Renderered("test meteor");
+		Hurts(meteor);
+		Add<Test>(meteor);
 	}
 
 	void BuildPrefabs() {
@@ -374,6 +391,12 @@ public class Host {
 			}
 			o.WriteLine("drawables: " + string.Join(", ", kinds.Select(k => k.Value + " " + k.Key)));
 			o.WriteLine("background circles: " + Engine.Live().Count(g => g.GetComponent<BackgroundCircle>() != null));
+		}
+		if (debug) {
+			// Spheres and the marker parked off-screen by TestMain are left out.
+			Vector3 parked = cam.ScreenToWorldPoint(new Vector3(-500, -500, 100));
+			foreach (var go in Engine.Live().Where(g => g.GetComponent<Test>() != null || (g.name == "touch sphere(Clone)" || g.name == "drag marker(Clone)") && g.transform.position != parked))
+				o.WriteLine(string.Format(CultureInfo.InvariantCulture, "debug: {0} at ({1:0.0}, {2:0.0}, {3:0.0})", go.name, go.transform.position.x, go.transform.position.y, go.transform.position.z));
 		}
 		Report("sounds", AudioSource.played);
 		Report("opened", Application.opened);
