@@ -38,6 +38,7 @@ public class Host {
 		}
 		Screen.width = Data.screenWidth;
 		Screen.height = Data.screenHeight;
+		Directory.CreateDirectory("Assets"); // the project folder, where Logger.save writes Assets/log.txt
 		Engine.BeginLoad();
 		Build();
 		Engine.EndLoad();
@@ -296,7 +297,7 @@ public class Host {
 		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
 	}
 
-	public void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(FrameTime); }
+	public void Frames(int n, float dt = FrameTime) { for (int i = 0; i < n; i++) Engine.Step(dt); }
 
 	static Vector3 Pixels(float x, float y) { return new Vector3(x * Screen.width, y * Screen.height, 0); }
 
@@ -312,7 +313,7 @@ public class Host {
 			return false;
 		}
 		switch (w[0]) {
-			case "frames": if (ok(1)) Frames((int)n[1]); break;
+			case "frames": if (w.Length == 3 ? ok(1, 2) : ok(1)) Frames((int)n[1], w.Length == 3 ? n[2] : FrameTime); break;
 			case "click":
 				if (!ok(1, 2)) break;
 				Input.SetMouse(true, Pixels(n[1], n[2]));
