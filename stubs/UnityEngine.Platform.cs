@@ -119,7 +119,7 @@ namespace UnityEngine {
 	}
 
 	public static class SystemInfo {
-		public static string operatingSystem = Environment.OSVersion.ToString();
+		public static string operatingSystem = "Linux";
 	}
 
 	public static class Debug {
