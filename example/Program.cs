@@ -239,12 +239,12 @@ public class Host {
 		var enemy = Make("cuboid");
 		Renderered("model", Make("cube", enemy));
 		Add<CubeMover>(enemy);
-		Sounds(enemy, "cuboid roll", "cuboid fall");
+		Sounds(enemy, "cuboid hit");
 		globals.enemyPrefab = Engine.Prefab(enemy);
 
 		var commando = Make("commando");
 		Renderered("model", commando);
-		Sounds(commando, "commando run", "commando pass");
+		Sounds(commando, "commando hit", "commando charge");
 		globals.commandoPrefab = Engine.Prefab(commando);
 
 		for (int i = 0; i < globals.bossPrefabs.Length; i++) {
@@ -259,7 +259,7 @@ public class Host {
 		globals.missilePrefab = Engine.Prefab(missile);
 
 		var debris = Renderered("meteor");
-		Hurts(debris);
+		Add<Damager>(debris);
 		Sounds(debris, "meteor fall", "meteor crash");
 		globals.debrisPrefab = Engine.Prefab(debris);
 
@@ -280,7 +280,7 @@ public class Host {
 
 		var pillar = Make("pylonian");
 		var rotation = Make("rotation", pillar);
-		Hurts(Make("collider", rotation));
+		Hurts(Make("collider", rotation)).transform.localPosition = new Vector3(0, 0, -0.5f);
 		Renderered("model", Make("headbang", rotation));
 		Add<Faller>(pillar);
 		Sounds(pillar, "pylonian");
