@@ -60,7 +60,7 @@ public class Host {
 		t.text = text;
 		return t;
 	}
-	static GameObject Renderered(string name, GameObject parent = null) {
+	static GameObject Rendered(string name, GameObject parent = null) {
 		var go = Make(name, parent);
 		Add<MeshFilter>(go);
 		Add<MeshRenderer>(go);
@@ -90,7 +90,7 @@ public class Host {
 		camera.transform.localPosition = new Vector3(0, 0, -600);
 		cam = Add<Camera>(camera);
 		Add<CameraController>(camera);
-		var backgroundQuad = Renderered("background");
+		var backgroundQuad = Rendered("background");
 		backgroundQuad.transform.position = new Vector3(0, 0, 1200);
 		backgroundQuad.renderer.sharedMaterial = Mat("background");
 		var backgroundParticles = Make("background particles");
@@ -125,7 +125,7 @@ public class Host {
 		globals.FPS = Add<FPSTimer>(fps);
 		BuildPrefabs();
 
-		var circle = Renderered("background circle");
+		var circle = Rendered("background circle");
 		Add<BackgroundCircle>(circle);
 		background.backgroundCirclePrefab = Engine.Prefab(circle);
 		main.background = background;
@@ -200,7 +200,7 @@ public class Host {
 		creditsScreen.newHighScoreValue = Text("new high score", credits, "");
 		creditsScreen.reasonLabel = Text("reason", credits, "");
 		creditsScreen.tipLabel = Text("tip", credits, "");
-		creditsScreen.background = Renderered("credits background", credits);
+		creditsScreen.background = Rendered("credits background", credits);
 		creditsScreen.background.renderer.sharedMaterial = Mat("credits background");
 		creditsScreen.cam = cam;
 		creditsScreen.buttonHit = buttonHit;
@@ -228,16 +228,16 @@ public class Host {
 		Add<TouchInterpreter>(views);
 		var testMain = Add<TestMain>(views);
 		testMain.cam = cam;
-		testMain.spherePrefab = Engine.Prefab(Renderered("touch sphere"));
-		testMain.dragPrefab = Engine.Prefab(Renderered("drag marker"));
-		var meteor = Renderered("test meteor");
+		testMain.spherePrefab = Engine.Prefab(Rendered("touch sphere"));
+		testMain.dragPrefab = Engine.Prefab(Rendered("drag marker"));
+		var meteor = Rendered("test meteor");
 		Hurts(meteor);
 		Add<Test>(meteor);
 	}
 
 	void BuildPrefabs() {
 		var player = Make("player");
-		Renderered("Sphere", player);
+		Rendered("Sphere", player);
 		Add<PlayerCollider>(player);
 		Sounds(player, "jump", "fly", "land", "fall");
 		Add<BoxCollider>(player);
@@ -247,50 +247,50 @@ public class Host {
 		Add<BlobShadowScaler>(shadow);
 		globals.playerPrefab = Engine.Prefab(player);
 
-		globals.playerTracePrefab = Engine.Prefab(Renderered("player trace"));
-		var cancer = Renderered("platform");
+		globals.playerTracePrefab = Engine.Prefab(Rendered("player trace"));
+		var cancer = Rendered("platform");
 		Add<Cancer>(cancer);
 		Add<BoxCollider>(cancer);
 		globals.cancerPrefab = Engine.Prefab(cancer);
 
 		var enemy = Make("cuboid");
-		Renderered("model", Make("cube", enemy));
+		Rendered("model", Make("cube", enemy));
 		Add<CubeMover>(enemy);
 		Sounds(enemy, "cuboid hit");
 		globals.enemyPrefab = Engine.Prefab(enemy);
 
 		var commando = Make("commando");
-		Renderered("model", commando);
+		Rendered("model", commando);
 		Sounds(commando, "commando hit", "commando charge");
 		globals.commandoPrefab = Engine.Prefab(commando);
 
 		for (int i = 0; i < globals.bossPrefabs.Length; i++) {
 			var boss = Make("boss " + i);
-			Renderered("model", boss);
+			Rendered("model", boss);
 			Add<BossMissileLauncher>(boss);
 			Sounds(boss, "missile launch");
 			globals.bossPrefabs[i] = Engine.Prefab(boss);
 		}
-		var missile = Renderered("missile");
+		var missile = Rendered("missile");
 		Sounds(missile, "missile");
 		globals.missilePrefab = Engine.Prefab(missile);
 
-		var debris = Renderered("meteor");
+		var debris = Rendered("meteor");
 		Add<Damager>(debris);
 		Sounds(debris, "meteor fall", "meteor crash");
 		globals.debrisPrefab = Engine.Prefab(debris);
 
 		var tunnel = Make("torussian");
-		Hurts(Renderered("torus", Make("rotation-z", tunnel)));
+		Hurts(Rendered("torus", Make("rotation-z", tunnel)));
 		Add<Faller>(tunnel);
 		Sounds(tunnel, "torussian");
 		globals.tunnelPrefab = Engine.Prefab(tunnel);
 
 		var roller = Make("roller");
 		var model = Make("model", roller);
-		Hurts(Renderered("cylinder", Make("leftSide", model)));
-		Hurts(Renderered("cylinder", Make("rightSide", model)));
-		Hurts(Renderered("face", model));
+		Hurts(Rendered("cylinder", Make("leftSide", model)));
+		Hurts(Rendered("cylinder", Make("rightSide", model)));
+		Hurts(Rendered("face", model));
 		Add<Faller>(roller);
 		Sounds(roller, "roller");
 		globals.rollerPrefab = Engine.Prefab(roller);
@@ -298,12 +298,12 @@ public class Host {
 		var pillar = Make("pylonian");
 		var rotation = Make("rotation", pillar);
 		Hurts(Make("collider", rotation)).transform.localPosition = new Vector3(0, 0, -0.5f);
-		Renderered("model", Make("headbang", rotation));
+		Rendered("model", Make("headbang", rotation));
 		Add<Faller>(pillar);
 		Sounds(pillar, "pylonian");
 		globals.pillarPrefab = Engine.Prefab(pillar);
 
-		globals.particlePrefab = Engine.Prefab(Renderered("particle"));
+		globals.particlePrefab = Engine.Prefab(Rendered("particle"));
 		globals.floorPrefab = Engine.Prefab(Make("floor"));
 		globals.decayPrefab = Engine.Prefab(Make("decay"));
 		globals.shieldPrefab = Engine.Prefab(Make("shield"));

@@ -42,7 +42,6 @@ namespace UnityEngine {
 		[NonSerialized] internal bool asset;
 		bool activeSelf = true;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
@@ -81,19 +80,12 @@ namespace UnityEngine {
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public Component GetComponent(Type type) {
 			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type) {
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public Component AddComponent(Type type) {
 			return Attach((Component)Activator.CreateInstance(type, true));
 		}
@@ -117,15 +109,9 @@ namespace UnityEngine {
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Camera camera { get { return gameObject.camera; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public GUIText guiText { get { return gameObject.guiText; } }
-		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 		public bool active { get { return gameObject.active; } set { gameObject.active = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		internal virtual void Added() { }
 	}
 
@@ -161,7 +147,6 @@ namespace UnityEngine {
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
 			invokes.Add(new Engine.Invoke { method = methodName, next = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { invokes.Clear(); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -173,8 +158,6 @@ namespace UnityEngine {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable {
 		[NonSerialized] internal Transform parentT;
@@ -195,8 +178,6 @@ namespace UnityEngine {
 				rotation = r;
 			}
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 lossyScale {
@@ -238,19 +219,13 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo) {
-			Quaternion q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
+		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
+		public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void Translate(Vector3 translation) { localPosition += localRotation * translation; }
 	}
 
 	/// <summary>The frame loop and the scene's bookkeeping; the host calls Step once a frame.</summary>
@@ -318,7 +293,6 @@ namespace UnityEngine {
 		public static void Step(float dt) {
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 			Input.BeginFrame();
 			UI.update();
 			var behaviours = LiveBehaviours();
@@ -424,7 +398,6 @@ namespace UnityEngine {
 		static GameObject CopyObject(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs) {
 			var go = new GameObject(src.name);
 			go.layer = src.layer;
-			go.tag = src.tag;
 			go.asset = true;
 			go.active = src.active;
 			map[src] = go;
@@ -482,15 +455,6 @@ namespace UnityEngine {
 					}
 				}
 			}
-		}
-
-		/// <summary>Empties the scene: for a host or test that builds a new one.</summary>
-		public static void Reset() {
-			objects.Clear();
-			destroyQueue.Clear();
-			Time.time = 0;
-			Time.frameCount = 0;
-			Time.timeScale = 1;
 		}
 	}
 }

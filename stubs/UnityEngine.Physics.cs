@@ -28,9 +28,7 @@ namespace UnityEngine {
 
 	public class BoxCollider : Collider { }
 
-	public class Rigidbody : Component {
-		public bool isKinematic, useGravity = true;
-	}
+	public class Rigidbody : Component { }
 
 	public struct RaycastHit {
 		public Collider collider;
@@ -57,14 +55,8 @@ namespace UnityEngine {
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(origin, direction, distance, ~0); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) {
 			return RaycastAll(origin, direction, distance, layerMask).Length > 0;
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) {
-			var hits = RaycastAll(origin, direction, distance, layerMask);
-			hit = hits.FirstOrDefault();
-			return hits.Length > 0;
 		}
 
 		static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t) {

@@ -7,23 +7,22 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime, time, timeScale = 1;
-		public static int frameCount;
 	}
 
-	public struct Resolution { public int width, height, refreshRate; }
+	public struct Resolution { public int width, height; }
 
 	public static class Screen {
 		public static int width = 320, height = 480;
 		public static float dpi;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 	}
 
-	public enum KeyCode { None, Escape, L, Space, Return }
+	public enum KeyCode { None, Escape, L }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch {
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
@@ -43,7 +42,6 @@ namespace UnityEngine {
 		static List<Touch> pendingTouches = new List<Touch>();
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void PressKey(KeyCode key) { keys.Add(key); }
@@ -75,7 +73,6 @@ namespace UnityEngine {
 	/// <summary>A perspective camera looking along +z from its world position; view rotation is not modelled.</summary>
 	public class Camera : Behaviour {
 		public float fieldOfView = 60;
-		public static Camera main;
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
@@ -103,8 +100,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return store.ContainsKey(key); }
-		public static void DeleteAll() { store.Clear(); }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -124,8 +119,7 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static bool isDebugBuild = true;
-		public static List<string> logged = new List<string>();
-		public static void Log(object message) { logged.Add("" + message); }
+		public static void Log(object message) { Console.Error.WriteLine(message); }
 	}
 
 	/// <summary>

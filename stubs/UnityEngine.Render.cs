@@ -29,7 +29,6 @@ namespace UnityEngine {
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
 			normals = n;
 		}
-		public void RecalculateBounds() { }
 	}
 
 	public class Renderer : Component {
@@ -81,12 +80,10 @@ namespace UnityEngine {
 
 	public class GUIText : Behaviour {
 		public string text = "";
-		public Material material;
 	}
 
 	public class GUITexture : Behaviour {
 		public Rect pixelInset;
-		public Color color = Color.white;
 	}
 
 	public class GUIStyleState { public Color textColor = Color.white; }
@@ -118,15 +115,13 @@ namespace UnityEngine {
 		public static List<string> played = new List<string>();
 		public AudioClip clip;
 		public float volume = 1, pitch = 1, time;
-		public bool loop;
 		[System.NonSerialized] float startedAt = -1;
 		public bool isPlaying {
-			get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); }
+			get { return startedAt >= 0 && clip != null && (Time.time - startedAt < clip.length / Mathf.Max(pitch, 0.01f)); }
 		}
 		public void Play() {
 			startedAt = Time.time;
 			played.Add(clip == null ? "(no clip)" : clip.name);
 		}
-		public void Stop() { startedAt = -1; }
 	}
 }
