@@ -429,7 +429,7 @@ namespace UnityEngine {
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map) {
 			for (Type t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType) {
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object v = f.GetValue(src);
 					Type ft = f.FieldType;
 					if (v is Object) {
