@@ -371,7 +371,7 @@ public class Host {
 		o.WriteLine("active: " + string.Join(", ", screens.Where(s => s.active).Select(s => s.name)));
 		foreach (var go in Engine.Live()) {
 			var text = go.GetComponent<GUIText>();
-			if (text != null && text.enabled && go != globals.FPS.gameObject) o.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));
+			if (text != null && text.enabled) o.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));
 			var picture = go.GetComponent<GUITexture>();
 			if (picture != null && picture.enabled) o.WriteLine("picture: " + go.name);
 		}
