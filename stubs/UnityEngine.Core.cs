@@ -69,7 +69,7 @@ namespace UnityEngine {
 			foreach (var go in all)
 				foreach (var b in go.components.OfType<Behaviour>().ToList()) b.SendLive(state && b.isLive);
 		}
-		void Collect(List<GameObject> all) {
+		internal void Collect(List<GameObject> all) {
 			all.Add(this);
 			foreach (Transform child in transform.children) child.gameObject.Collect(all);
 		}
@@ -243,8 +243,13 @@ namespace UnityEngine {
 		public static void EndLoad() {
 			var list = loading;
 			loading = null;
-			foreach (var go in list) go.asset = false;
-			foreach (var go in list) foreach (var b in go.components.OfType<Behaviour>().ToList()) b.SendLive(true);
+			Wake(list);
+		}
+
+		/// <summary>Puts the objects into the scene, then sends OnEnable to their live behaviours.</summary>
+		static void Wake(List<GameObject> all) {
+			foreach (var go in all) go.asset = false;
+			foreach (var go in all) foreach (var b in go.components.OfType<Behaviour>().ToList()) b.SendLive(true);
 		}
 
 		/// <summary>Marks a loading object and its children as a prefab asset: kept out of the frame and physics.</summary>
@@ -391,7 +396,9 @@ namespace UnityEngine {
 			clone.name = root.name + "(Clone)";
 			if (position.HasValue) clone.transform.position = position.Value;
 			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
-			Activate(clone);
+			var all = new List<GameObject>();
+			clone.Collect(all);
+			Wake(all);
 			return original is GameObject ? clone : map[original];
 		}
 
@@ -420,10 +427,9 @@ namespace UnityEngine {
 			return go;
 		}
 
-		static void Activate(GameObject go) {
-			go.asset = false;
-			foreach (var b in go.components.OfType<Behaviour>().ToList()) if (b.isLive) b.SendLive(true);
-			foreach (Transform c in go.transform.children.ToList()) Activate(c.gameObject);
+		static object Remap(object v, Dictionary<Object, Object> map) {
+			Object mapped;
+			return v is Object && map.TryGetValue((Object)v, out mapped) ? mapped : v;
 		}
 
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map) {
@@ -433,22 +439,14 @@ namespace UnityEngine {
 					object v = f.GetValue(src);
 					Type ft = f.FieldType;
 					if (v is Object) {
-						Object mapped;
-						f.SetValue(dst, map.TryGetValue((Object)v, out mapped) ? mapped : v);
+						f.SetValue(dst, Remap(v, map));
 					} else if (v is System.Array) {
 						var arr = (System.Array)((System.Array)v).Clone();
-						for (int i = 0; i < arr.Length; i++) {
-							var e = arr.GetValue(i) as Object;
-							Object mapped;
-							if (!ReferenceEquals(e, null) && map.TryGetValue(e, out mapped)) arr.SetValue(mapped, i);
-						}
+						for (int i = 0; i < arr.Length; i++) arr.SetValue(Remap(arr.GetValue(i), map), i);
 						f.SetValue(dst, arr);
 					} else if (v is System.Collections.IList && ft.IsGenericType) {
 						var list = (System.Collections.IList)Activator.CreateInstance(ft);
-						foreach (var e in (System.Collections.IList)v) {
-							Object mapped;
-							list.Add(e is Object && map.TryGetValue((Object)e, out mapped) ? mapped : e);
-						}
+						foreach (var e in (System.Collections.IList)v) list.Add(Remap(e, map));
 						f.SetValue(dst, list);
 					} else if (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) {
 						f.SetValue(dst, v);
