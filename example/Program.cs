@@ -11,7 +11,7 @@ public static class Program {
 	public static void Main(string[] args) {
 		var host = new Host(args, Console.Out);
 		string line;
-		while ((line = Console.In.ReadLine()) != null) host.Execute(line);
+		while (!host.quit && (line = Console.In.ReadLine()) != null) host.Execute(line);
 	}
 }
 
@@ -23,6 +23,7 @@ public class Host {
 	public Camera cam;
 	readonly TextWriter output;
 	bool debug;
+	public bool quit; // Application.Quit was called: the program ends
 
 	public Host(string[] args, TextWriter output) {
 		this.output = output;
@@ -35,6 +36,7 @@ public class Host {
 				case "--tradefair": Data.tradeFair = true; break;
 				case "--controller": Data.controller = true; break;
 				case "--debug": debug = true; break;
+				case "--prefs": PlayerPrefs.Keep(args[++i]); break;
 				default: output.WriteLine("unknown option " + args[i]); break;
 			}
 		}
@@ -313,7 +315,13 @@ public class Host {
 		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
 	}
 
-	public void Frames(int n, float dt = FrameTime) { for (int i = 0; i < n; i++) Engine.Step(dt); }
+	public void Frames(int n, float dt = FrameTime) {
+		for (int i = 0; i < n && !quit; i++) {
+			Engine.Step(dt);
+			quit = Application.quitRequested;
+			if (quit) output.WriteLine("quit requested");
+		}
+	}
 
 	static Vector3 Pixels(float x, float y) { return new Vector3(x * Screen.width, y * Screen.height, 0); }
 
@@ -402,7 +410,6 @@ public class Host {
 		Report("opened", Application.opened);
 		Report("social", Social.reported);
 		Report("saved", PlayerPrefs.written);
-		if (Application.quitRequested) o.WriteLine("quit requested");
 	}
 
 	void Report(string what, List<string> items) {

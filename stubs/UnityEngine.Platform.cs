@@ -1,7 +1,10 @@
 // Stand-in for the engine's platform services: Time, Screen, Input (fed by the host), Camera's view maths,
-// PlayerPrefs (in memory), Application, SystemInfo, Debug and the Social sign-in service. Nothing real is reached.
+// PlayerPrefs (in memory, or kept in a file the host names), Application, SystemInfo, Debug and the Social sign-in service. Nothing real is reached.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine {
 
@@ -93,7 +96,24 @@ namespace UnityEngine {
 		public static List<string> written = new List<string>();
 
 		static T Get<T>(string key, T defaultValue) { object v; return store.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
-		static void Set(string key, object value) { store[key] = value; written.Add(key + "=" + value); }
+		static string file;
+
+		/// <summary>Keeps the values in a file, as the player keeps them on disk: read now if it exists, written again at every Set.</summary>
+		public static void Keep(string path) {
+			file = path;
+			if (!File.Exists(path)) return;
+			foreach (string line in File.ReadAllLines(path)) {
+				string[] p = line.Split('\t');
+				string v = Uri.UnescapeDataString(p[2]);
+				store[Uri.UnescapeDataString(p[0])] = p[1] == "Int32" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "Single" ? (object)float.Parse(v, CultureInfo.InvariantCulture) : v;
+			}
+		}
+
+		static void Set(string key, object value) {
+			store[key] = value;
+			written.Add(key + "=" + value);
+			if (file != null) File.WriteAllLines(file, store.Select(e => Uri.EscapeDataString(e.Key) + "\t" + e.Value.GetType().Name + "\t" + Uri.EscapeDataString(Convert.ToString(e.Value, CultureInfo.InvariantCulture))));
+		}
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
@@ -104,7 +124,7 @@ namespace UnityEngine {
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
-	/// <summary>OpenURL and Quit are recorded, not acted on.</summary>
+	/// <summary>OpenURL is recorded; Quit is recorded for the host, which ends the program after the frame.</summary>
 	public static class Application {
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static List<string> opened = new List<string>();

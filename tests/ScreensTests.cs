@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -95,7 +97,25 @@ public class ScreensTests {
 		Assert.Contains("picture: extreme on", shown);
 		Assert.Contains("text extreme label", shown);
 		Assert.DoesNotContain("extreme locked", shown);
-		Assert.Contains("quit requested", play.Run("key Escape", "show"));
+		Assert.Equal("quit requested\n", play.Run("key Escape", "frames 5").Replace("\r", ""));
+		Assert.True(play.host.quit);
+	}
+
+	[Fact]
+	public void SettingsAndScoresSurviveARestartInThePrefsFile() {
+		string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		var play = new Play("--prefs", file);
+		play.Run("click 0.5 0.65", "frames 2", "click 0.8 0.3", "click 0.85 0.7", "click 0.5 0.05", "frames 2");
+		string first = play.Run("click 0.6 0.5", "frames 2", "click 0.5 0.5", "frames 2", "axis Vertical 1", "frames 300", "show");
+		string score = Regex.Match(first, "new high score: ([0-9.]+)").Groups[1].Value;
+		Assert.NotEmpty(score);
+		play = new Play("--prefs", file);
+		string options = play.Run("click 0.5 0.65", "frames 2", "show");
+		Assert.Contains("picture: hard selected", options);
+		Assert.Contains("picture: music off", options);
+		Assert.Contains("active: game", play.Run("click 0.5 0.05", "frames 2", "click 0.6 0.5", "show"));
+		Assert.Contains("text high score: high score   " + score, play.Run("axis Vertical 1", "frames 300", "show"));
+		File.Delete(file);
 	}
 
 	[Fact]
