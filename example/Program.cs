@@ -11,7 +11,7 @@ public static class Program {
 	public static void Main(string[] args) {
 		var host = new Host(args, Console.Out);
 		string line;
-		while (!host.quit && (line = Console.In.ReadLine()) != null) host.Execute(line);
+		while (!Application.quitRequested && (line = Console.In.ReadLine()) != null) host.Execute(line);
 	}
 }
 
@@ -23,7 +23,6 @@ public class Host {
 	public Camera cam;
 	readonly TextWriter output;
 	bool debug;
-	public bool quit; // Application.Quit was called: the program ends
 
 	public Host(string[] args, TextWriter output) {
 		this.output = output;
@@ -316,10 +315,9 @@ public class Host {
 	}
 
 	public void Frames(int n, float dt = FrameTime) {
-		for (int i = 0; i < n && !quit; i++) {
+		for (int i = 0; i < n && !Application.quitRequested; i++) {
 			Engine.Step(dt);
-			quit = Application.quitRequested;
-			if (quit) output.WriteLine("quit requested");
+			if (Application.quitRequested) output.WriteLine("quit requested");
 		}
 	}
 

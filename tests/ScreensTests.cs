@@ -98,7 +98,7 @@ public class ScreensTests {
 		Assert.Contains("text extreme label", shown);
 		Assert.DoesNotContain("extreme locked", shown);
 		Assert.Equal("quit requested\n", play.Run("key Escape", "frames 5").Replace("\r", ""));
-		Assert.True(play.host.quit);
+		Assert.True(Application.quitRequested);
 	}
 
 	[Fact]
