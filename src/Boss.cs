@@ -185,9 +185,9 @@ public class Boss : Drawable
 		}
 		if (this.moveType == MoveType.circle)
 		{
-			// Circling strafe speed is an angular rate in radians, about 0.01 per update unit; the
-			// sign is taken from a roll that is never negative.
-			strafeSpeed = ((float) (Mathf.Sign(Rand.getDouble()) * (0.01f + Rand.getNormDouble() * 0.002f)));
+			// Circling strafe speed is an angular rate in radians, about 0.01 per update unit, in a
+			// random direction.
+			strafeSpeed = ((float) (Rand.getSign() * (0.01f + Rand.getNormDouble() * 0.002f)));
 		}
 		else
 		{

@@ -32,9 +32,10 @@ public class BossMissileLauncher : MonoBehaviour
 		float angleDiff = totalAngle / boss.nProjectiles;
 		for (int i = 0; i < boss.nProjectiles; i++)
 		{
-			// This delay is computed but not used; timing comes only from the wait below.
+			// The fan fires from its first side, or from its last when missileDelayDirection is
+			// false; timing comes only from the wait below.
 			float delay = ((!boss.missileDelayDirection ? boss.nProjectiles - 1 - i : i)) * boss.missileDelay;
-			float dir = boss.lookDirection - angleDiff * (boss.nProjectiles - 1) / 2 + angleDiff * i;
+			float dir = boss.lookDirection - angleDiff * (boss.nProjectiles - 1) / 2 + angleDiff * (!boss.missileDelayDirection ? boss.nProjectiles - 1 - i : i);
 			// Missiles start one boss radius ahead, at the player's height.
 			Missile missile = new Missile(boss.game, new Vector3(boss.loc.x + ((float) (boss.size * Mathf.Cos(boss.lookDirection))), boss.loc.y + ((float) (boss.size * Mathf.Sin(boss.lookDirection))), boss.loc.z + ((float) (boss.size)) - ((float) (boss.game.getPlayer().size))), dir, boss);
 			boss.game.world.addDrawable(missile);

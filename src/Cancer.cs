@@ -460,7 +460,7 @@ public class Cancer : MonoBehaviour, Drawable {
             gameObject.transform.Rotate(deathRotation);
             
             if (((loc.z - game.getPlayer().getLoc().z) > 2200)){
-                die();
+                dead = true;
             }
             
         }

@@ -256,6 +256,7 @@ public class Game : MonoBehaviour, DrawableInterface {
 		globals.background.renderer.sharedMaterial.color = new Color(0,0,0);
 		
 		gameOver = true;
+		gameOverReason = reason;
 		Data.surviveTime = getSurviveTime();
 		Data.deathReason = reason;
 		for (var i = 0; i < world.drawables.length; i++) {

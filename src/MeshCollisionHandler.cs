@@ -24,8 +24,8 @@ public class MeshCollisionHandler {
 	
 	// true if points p1 and p2 are on the same side of line a->b
 	public static bool onSameSide(Vector3 p1, Vector3 p2, Vector3 a, Vector3 b) {
-			Vector3 cp1 = Vector3.Cross(new Vector3(b.x - a.x, b.y - a.y, 0), new Vector3(p1.x - a.x, p1.y - a.y, p1.z - 0)); 
-			Vector3 cp2 = Vector3.Cross(new Vector3(b.x - a.x, b.y - a.y, 0), new Vector3(p2.x - a.x, p2.y - a.y, p2.z - 0));
+			Vector3 cp1 = Vector3.Cross(new Vector3(b.x - a.x, b.y - a.y, 0), new Vector3(p1.x - a.x, p1.y - a.y, 0)); 
+			Vector3 cp2 = Vector3.Cross(new Vector3(b.x - a.x, b.y - a.y, 0), new Vector3(p2.x - a.x, p2.y - a.y, 0));
 			// Points on the line count as the same side, so a point on a triangle edge counts as
 			// inside.
 			return (Vector3.Dot(cp1, cp2) >= 0);

@@ -138,7 +138,7 @@ public class Pillar : Drawable, DamageTaker {
 			if ( moving && !(phaseTime < 40 || phaseTime > 60) ) {
 				loc.x = loc.x + moveSpeed * Mathf.Cos(angle);
 				loc.y = loc.y + moveSpeed * Mathf.Sin(angle);
-			} else if ( moving && !(phaseTime <= 60)) {
+			} else if ( !(phaseTime <= 60)) {
 				jumping = false;
 			}
 			

@@ -436,12 +436,12 @@ public class Player : Drawable {
 	}
 	
 	public virtual float getMoveSpeed() {
-		int moveSpeed = this.moveSpeed;
+		float moveSpeed = this.moveSpeed;
 		
 		if ( game.hasMode("megaspeedboost") )
-			moveSpeed = (int) (moveSpeed * 1.35f);
+			moveSpeed = moveSpeed * 1.35f;
 		else if ( game.hasMode("speedboost") )
-			moveSpeed = (int) (moveSpeed * 1.25f);
+			moveSpeed = moveSpeed * 1.25f;
 		
 		return (moveSpeed * game.getSpeedMultiplier());
 	}

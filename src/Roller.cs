@@ -44,8 +44,6 @@ public class Roller : Drawable, DamageTaker{
         loc.x = (loc.x + distance * Mathf.Cos(dir));
         loc.y = (loc.y + distance * Mathf.Sin(dir));
 
-        shape.transform.position = (loc);
-
         float span = ((length-6)/2f);
 
         shape.transform.Find("model").Find("leftSide").Find("cylinder").
@@ -70,6 +68,7 @@ public class Roller : Drawable, DamageTaker{
         // The roller is raised by half its size so that it rests on the surface instead of sinking
         // into it.
         loc.z = loc.z - size/2;
+        shape.transform.position = (loc);
 
         moveSpeed = 0;
         directionChangeSpeed = 0;

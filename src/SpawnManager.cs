@@ -45,9 +45,8 @@ public class SpawnManager{
         float baseRatio = 0.04f * Mathf.Pow(1.25f, level-1);
         if (Options.getDifficulty() == Difficulty.HARD || Options.getDifficulty() == Difficulty.INSANE)
             baseRatio *= 2.5f;
-        else
-            if (level == 4 && Options.getDifficulty() == Difficulty.INSANE)
-                baseRatio*= 5;
+        if (level == 4 && Options.getDifficulty() == Difficulty.INSANE)
+            baseRatio*= 5;
 
         if (Options.isExtreme())
            baseRatio*=2.5f;

@@ -24,7 +24,7 @@ public class TestMain : MonoBehaviour{
     int sphereIdx = 0;
     foreach (Touch touch in Input.touches){
       // Only touches still on screen are placed; ended or canceled ones are skipped.
-      if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved){
+      if ((touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved) && sphereIdx < spheres.Length){
         placeSphereAt(sphereIdx, touch.position.x, touch.position.y);
         sphereIdx ++;
       }
@@ -35,8 +35,8 @@ public class TestMain : MonoBehaviour{
     drag.transform.position = worldDragPosition;
 
 		
-    // With more than 10 touches, or 10 touches plus the mouse, sphereIdx passes the array bounds.
-    if (!Options.isMobile() && Input.GetMouseButton(0)){
+    // Touches past the tenth, and the mouse after ten touches, get no sphere.
+    if (!Options.isMobile() && Input.GetMouseButton(0) && sphereIdx < spheres.Length){
       placeSphereAt(sphereIdx, Input.mousePosition.x, Input.mousePosition.y);
       sphereIdx ++;
     }

@@ -60,6 +60,16 @@ public class RoundTests {
 			.Cast<Match>().OrderBy(m => int.Parse(m.Groups[2].Value)).Select(m => m.Groups[1].Value));
 		Assert.Matches(@"^\d+\.\d\d$", timer);
 		Assert.InRange(play.round.getSurviveTime() - float.Parse(timer, CultureInfo.InvariantCulture), 0, 0.05f);
+		// A speed boost makes the ball 1.25 times as fast, a mega speed boost 1.35 times.
+		var modes = play.round.gameModes;
+		modes.hasTempMode = true;
+		play.Run("axis Horizontal -1");
+		foreach (var (boost, distance) in new[] { ("speedboost", 50f), ("megaspeedboost", 54f) }) {
+			modes.currentTempMode = modes.modes.First(m => m.name == boost);
+			float x = play.round.player.loc.x;
+			play.Run("frames 10");
+			Assert.Equal(distance, x - play.round.player.loc.x, 2);
+		}
 	}
 
 	[Fact]
@@ -135,6 +145,10 @@ public class RoundTests {
 		// The player passes over the child, and the first cell, left behind, sinks.
 		play.Run("frames 25");
 		Assert.True(first.isDying() && !child.isDying());
+		// Sunk more than 2200 below the ball, it goes back to the pool.
+		first.loc.z = play.round.player.loc.z + 2199;
+		play.Run("frames 1");
+		Assert.Contains(first.gameObject, Cancer.freeCancers);
 		Assert.Equal("moving", play.round.player.state.ToString());
 		Assert.True(child.isCollision(play.round.player.loc));
 		// Off the side of the platforms: into the void.

@@ -182,6 +182,8 @@ public class SupportTests {
 		Assert.True(MeshCollisionHandler.isCollision(mesh, new Vector3(2, 2, 50)));
 		Assert.True(MeshCollisionHandler.isCollision(mesh, new Vector3(5, 5, 0)));
 		Assert.False(MeshCollisionHandler.isCollision(mesh, new Vector3(6, 6, 0)));
+		mesh.vertices = mesh.vertices.Select(v => v + new Vector3(0, 0, 10)).ToArray();
+		Assert.False(MeshCollisionHandler.isCollision(mesh, new Vector3(6, 6, 50)));
 		Assert.False(MeshCollisionHandler.isCollision(new Mesh(), new Vector3(0, 0, 0)));
 	}
 
