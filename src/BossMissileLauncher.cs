@@ -34,8 +34,9 @@ public class BossMissileLauncher : MonoBehaviour
 		{
 			// The fan fires from its first side, or from its last when missileDelayDirection is
 			// false; timing comes only from the wait below.
-			float delay = ((!boss.missileDelayDirection ? boss.nProjectiles - 1 - i : i)) * boss.missileDelay;
-			float dir = boss.lookDirection - angleDiff * (boss.nProjectiles - 1) / 2 + angleDiff * (!boss.missileDelayDirection ? boss.nProjectiles - 1 - i : i);
+			int order = !boss.missileDelayDirection ? boss.nProjectiles - 1 - i : i;
+			float delay = order * boss.missileDelay;
+			float dir = boss.lookDirection - angleDiff * (boss.nProjectiles - 1) / 2 + angleDiff * order;
 			// Missiles start one boss radius ahead, at the player's height.
 			Missile missile = new Missile(boss.game, new Vector3(boss.loc.x + ((float) (boss.size * Mathf.Cos(boss.lookDirection))), boss.loc.y + ((float) (boss.size * Mathf.Sin(boss.lookDirection))), boss.loc.z + ((float) (boss.size)) - ((float) (boss.game.getPlayer().size))), dir, boss);
 			boss.game.world.addDrawable(missile);
