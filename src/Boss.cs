@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Boss : Drawable
@@ -144,7 +143,7 @@ public class Boss : Drawable
 		done = false;
 		float moveTypeRand = Rand.getDouble();
 		// Siblings share the move pattern so a pair moves consistently.
-		if (!RuntimeServices.EqualityOperator(bro, null))
+		if (bro != null)
 		{
 			moveType = bro.moveType;
 		}
@@ -169,11 +168,11 @@ public class Boss : Drawable
 		// apart.
 		if (siblings == 2)
 		{
-			if (RuntimeServices.EqualityOperator(bro, null))
+			if (bro == null)
 			{
 				distanceFromPlayer = ((float) (Rand.getDouble((float) (300), (float) (350))));
 			}
-			if (!RuntimeServices.EqualityOperator(bro, null))
+			if (bro != null)
 			{
 				distanceFromPlayer = ((float) (Rand.getDouble((float) (400), (float) (450))));
 			}
@@ -371,24 +370,18 @@ public class Boss : Drawable
 		int i = ((int) (0));
 		for (; i < abilities.length; i++)
 		{
-			object temp0 = abilities[i];
-			if (!(temp0 is string))
-			{
-				temp0 = RuntimeServices.Coerce(temp0, typeof(string));
-			}
-			string ability = (string) temp0;
-			description = RuntimeServices.op_Addition(description, ability);
+			description += (string) abilities[i];
 			if (i == abilities.length - 1)
 			{
 				continue;
 			}
 			if (i % 2 == 1)
 			{
-				description = RuntimeServices.op_Addition(description, "\n");
+				description += "\n";
 			}
 			else
 			{
-				description = RuntimeServices.op_Addition(description, " ");
+				description += " ";
 			}
 		}
 		if (description.Length == 0)

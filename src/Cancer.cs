@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 using UnityScript.Lang;
 
@@ -740,16 +739,9 @@ public class Cancer : MonoBehaviour, Drawable {
 
     public virtual void removeFromActiveCancers() {
         
-        // Removes only the first match. Elements are coerced because UnityScript arrays hold
-        // untyped objects.
+        // Removes only the first match.
         for (int i = 0; (i < activeCancers.length); i++) {
-            var item = activeCancers[i];
-            
-            if ((!(item is Cancer))) {
-                item = RuntimeServices.Coerce(item, typeof(Cancer));
-            }
-            
-            var cancer = (Cancer) item;
+            var cancer = (Cancer) activeCancers[i];
             
             if ((cancer == this)) {
                 activeCancers.RemoveAt(i);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Enemy that runs at the player from ahead. It hurts the player unless jumped over.
@@ -17,9 +16,9 @@ public class Commando : Drawable {
     public bool pastPlayer;
     public GameObject shape;
 
-    public Commando(object game) {
+    public Commando(Game game) {
         
-        this.game = (Game) ((game is Game) ? game : RuntimeServices.Coerce(game, typeof(Game)));
+        this.game = game;
         size = 13;
         color = new Color(1, 0.54f, 0);
         var globals = this.game.globals;

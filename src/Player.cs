@@ -52,9 +52,9 @@ public class Player : Drawable {
 	public UISprite[] heartsBackground;
 	public UIProgressBar[] hearts;
 	
-	public Player(object game, object loc) {
-		this.game = game is Game ? (Game)game : (Game)Boo.Lang.Runtime.RuntimeServices.Coerce(game, typeof(Game));
-		this.loc = (Vector3)loc;
+	public Player(Game game, Vector3 loc) {
+		this.game = game;
+		this.loc = loc;
 		this.lastLocs.push(this.loc);
 	}
 	

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 using UnityScript.Lang;
 
@@ -71,7 +70,7 @@ public class SpawnManager{
     }
 
     public virtual void spawnMode(GameMode mode){
-        int left = RuntimeServices.UnboxInt32(pendingSpawns[mode.name]);
+        int left = (int) pendingSpawns[mode.name];
         left ++;
         pendingSpawns[mode.name] = left;
 
@@ -87,7 +86,7 @@ public class SpawnManager{
         if (!pendingSpawns.Contains(name))
             return false;
 
-        int pending = RuntimeServices.UnboxInt32(pendingSpawns[name]);
+        int pending = (int) pendingSpawns[name];
         if (pending == 0)
             return false;
 
