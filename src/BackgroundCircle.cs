@@ -33,17 +33,17 @@ public class BackgroundCircle : MonoBehaviour
 		viewDistance = (this.game.getViewDistance() * 3);
 		int minZ = 800;
 		int maxZ = 1100;
-		float z = (float) Rand.getDouble(minZ, maxZ);
-		float minSpeed = ((float) (0.05));
-		float maxSpeed = ((float) (1.2));
+		float z = Rand.getDouble(minZ, maxZ);
+		float minSpeed = 0.05f;
+		float maxSpeed = 1.2f;
 		// Speed scales linearly with nearness: z 800 gives 1.2, z 1100 gives 0.05, z 950 gives
 		// 0.625.
-		moveSpeed = ((float) minSpeed + ((maxZ - z) / (maxZ - minZ) * (maxSpeed - minSpeed)));
+		moveSpeed = minSpeed + (maxZ - z) / (maxZ - minZ) * (maxSpeed - minSpeed);
 		// Each circle drifts within 0.3 radians either side of the wind.
 		moveDirection = Rand.getDouble(this.background.windDirection - 0.3f, this.background.windDirection + 0.3f);
 
 		float startDirection;
-		float startDistance = ((float) (0));
+		float startDistance = 0;
 		if (initialCircle)
 		{
 			startDirection = Rand.getDouble(0, 2 * (float) Math.PI);
@@ -62,7 +62,7 @@ public class BackgroundCircle : MonoBehaviour
 		int minSize = 40;
 		int maxSize = 120;
 		// Size follows the same depth ratio: z 800 gives 120, z 1100 gives 40.
-		size = ((float) minSize + ((maxZ - z) / (maxZ - minZ) * (maxSize - minSize)));
+		size = minSize + (maxZ - z) / (maxZ - minZ) * (maxSize - minSize);
 		transform.localScale = new Vector3(size, 1, size);
 		renderer.material.color = new Color(1, 1, 1, 0.15f);
 		maxSizeOffset = 0.2f;

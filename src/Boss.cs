@@ -49,10 +49,10 @@ public class Boss : Drawable
 		dead = false;
 		// Harder features unlock on level 2 or later, or on any difficulty other than easy.
 		bool harder = this.game.getLevel() > 1 || !(Options.getDifficulty() == Difficulty.EASY);
-		size = Rand.getDouble((float) 45, (float) 65);
+		size = Rand.getDouble(45, 65);
 		if (siblings > 1)
 		{
-			size = Rand.getDouble((float) 25, (float) 35);
+			size = Rand.getDouble(25, 35);
 		}
 		// Spawns roughly above the player (90° ± 30°), 1.5 screen lengths away, so it enters from
 		// off screen.
@@ -61,31 +61,31 @@ public class Boss : Drawable
 		Vector3 playerLoc = this.game.getPlayer().getLoc();
 		// Sits size units below the player's ground z so its body rests on the same plane.
 		loc = new Vector3(playerLoc.x + minDistance * Mathf.Cos(angle), playerLoc.y + minDistance * Mathf.Sin(angle), this.game.getPlayer().getGroundZ() - size);
-		moveSpeed = ((float) (Rand.getDouble((float) 10, (float) 12)));
-		color = new Color(Rand.getDouble((float) (0.4), (float) (1)), Rand.getDouble((float) (0.4), (float) (1)), Rand.getDouble((float) (0.4), (float) (1)));
+		moveSpeed = Rand.getDouble(10, 12);
+		color = new Color(Rand.getDouble(0.4f, 1), Rand.getDouble(0.4f, 1), Rand.getDouble(0.4f, 1));
 		nProjectiles = Rand.getInt(2, 6);
 		if (Rand.getDouble() < 0.3f || siblings > 1)
 		{
 			nProjectiles = Rand.getInt(1, 3);
 		}
-		projectileSpeed = ((float) Rand.getDouble((float) (3.5), (float) (5)));
+		projectileSpeed = Rand.getDouble(3.5f, 5);
 		// Easy level 2 keeps the default 3.5–5 roll; only levels 1 and above 2 are overridden on
 		// easy.
 		if (Options.getDifficulty() == Difficulty.EASY && this.game.getLevel() == 1)
 		{
-			projectileSpeed = ((float) (3.5));
+			projectileSpeed = 3.5f;
 		}
 		else if (Options.getDifficulty() == Difficulty.EASY && this.game.getLevel() > 2)
 		{
-			projectileSpeed = ((float) Rand.getDouble((float) (4), (float) (6)));
+			projectileSpeed = Rand.getDouble(4, 6);
 		}
 		else if (Options.getDifficulty() == Difficulty.MEDIUM)
 		{
-			projectileSpeed = ((float) Rand.getDouble((float) (4), (float) (7)));
+			projectileSpeed = Rand.getDouble(4, 7);
 		}
 		else if (Options.getDifficulty() == Difficulty.HARD)
 		{
-			projectileSpeed = ((float) Rand.getDouble((float) (5), (float) (8)));
+			projectileSpeed = Rand.getDouble(5, 8);
 		}
 		if (!(projectileSpeed < 6.5f))
 		{
@@ -99,16 +99,16 @@ public class Boss : Drawable
 			zigZagSpeed = Rand.getDouble(0.2f, 0.5f);
 			this.addAbility("ZIG-ZAG");
 		}
-		missileAcceleration = ((float) (0));
+		missileAcceleration = 0;
 		if (harder && !(Rand.getDouble() >= 0.3f))
 		{
-			missileAcceleration = ((float) Rand.getDouble(0.1f, 0.2f));
+			missileAcceleration = Rand.getDouble(0.1f, 0.2f);
 			this.addAbility("SPEED-UP");
 		}
-		missileSplit = ((int) (1));
+		missileSplit = 1;
 		// Projectile count is forced to 3 here, replacing the earlier rolls; only the look-ahead
 		// branch below changes it again.
-		nProjectiles = ((int) (3));
+		nProjectiles = 3;
 		// Splitting is only for lone bosses.
 		if (harder && siblings == 1 && nProjectiles <= 3 && !(Rand.getDouble() >= 0.2f))
 		{
@@ -122,8 +122,8 @@ public class Boss : Drawable
 		{
 			this.addAbility("HOMING");
 		}
-		lifeTime = ((float) (600));
-		shootSpeed = ((float) Rand.getDouble((float) (50), (float) (80)));
+		lifeTime = 600;
+		shootSpeed = Rand.getDouble(50, 80);
 		if (this.game.getLevel() == 1)
 		{
 			// Early levels fire more slowly: a 50 roll becomes 90 on level 1 and 70 on level 2.
@@ -133,7 +133,7 @@ public class Boss : Drawable
 		{
 			shootSpeed *= 1.4f;
 		}
-		shootReload = ((float) (0));
+		shootReload = 0;
 		// Reload times below 60 count as the minigun ability.
 		if (!(shootSpeed >= 60))
 		{
@@ -163,40 +163,40 @@ public class Boss : Drawable
 				nProjectiles = Rand.getInt(4, 6);
 			}
 		}
-		distanceFromPlayer = ((float) (Rand.getDouble((float) (300), (float) (450))));
+		distanceFromPlayer = Rand.getDouble(300, 450);
 		// In a pair the first boss stands nearer (300–350) than its sibling (400–450) so they keep
 		// apart.
 		if (siblings == 2)
 		{
 			if (bro == null)
 			{
-				distanceFromPlayer = ((float) (Rand.getDouble((float) (300), (float) (350))));
+				distanceFromPlayer = Rand.getDouble(300, 350);
 			}
 			if (bro != null)
 			{
-				distanceFromPlayer = ((float) (Rand.getDouble((float) (400), (float) (450))));
+				distanceFromPlayer = Rand.getDouble(400, 450);
 			}
 		}
 		// Strafing bosses override any distance chosen above.
 		if (this.moveType == MoveType.straight || this.moveType == MoveType.straightLookAhead)
 		{
-			distanceFromPlayer = ((float) (Rand.getDouble((float) (275), (float) (420))));
+			distanceFromPlayer = Rand.getDouble(275, 420);
 		}
 		if (this.moveType == MoveType.circle)
 		{
 			// Circling strafe speed is an angular rate in radians, about 0.01 per update unit, in a
 			// random direction.
-			strafeSpeed = ((float) (Rand.getSign() * (0.01f + Rand.getNormDouble() * 0.002f)));
+			strafeSpeed = Rand.getSign() * (0.01f + Rand.getNormDouble() * 0.002f);
 		}
 		else
 		{
-			strafeSpeed = ((float) Rand.getDouble((float) (1), (float) (2)));
+			strafeSpeed = Rand.getDouble(1, 2);
 		}
-		missileDelay = ((float) (0));
+		missileDelay = 0;
 		// Burst staggers missiles in time; otherwise five or more missiles at once count as spray.
 		if (nProjectiles >= 3 && !(Rand.getDouble() >= 0.4f))
 		{
-			missileDelay = ((float) Rand.getDouble((float) (5), (float) (8)));
+			missileDelay = Rand.getDouble(5, 8);
 			missileDelayDirection = Rand.getBoolean();
 			this.addAbility("BURST");
 		}
@@ -204,7 +204,7 @@ public class Boss : Drawable
 		{
 			this.addAbility("SPRAY");
 		}
-		turnSpeed = ((float) Rand.getDouble((float) (0.01), (float) (0.02)));
+		turnSpeed = Rand.getDouble(0.01f, 0.02f);
 		if (siblings > 1)
 		{
 			this.addAbility("BRO");
@@ -222,19 +222,18 @@ public class Boss : Drawable
 		{
 			bodyType = game.globals.bossPrefabs.Length - 1;
 		}
-		shape = ((GameObject) GameObject.Instantiate(game.globals.bossPrefabs[bodyType]));
+		shape = (GameObject) GameObject.Instantiate(game.globals.bossPrefabs[bodyType]);
 		shape.transform.position = loc;
 		shape.transform.localScale = new Vector3(size * 2, size * 2, size * 2);
 		shape.transform.eulerAngles = new Vector3(0, 0, (lookDirection * 180 / (float) Math.PI) + 180);
-		int i = ((int) (0));
-		for (; i < game.globals.bossMaterials.Length; i++)
+		for (int i = 0; i < game.globals.bossMaterials.Length; i++)
 		{
 			// Boss and missile materials are shared assets, so this recolours every boss and
 			// missile using them.
 			game.globals.bossMaterials[i].color = color;
 		}
 		game.globals.missileMaterial.color = color;
-		shape.transform.Find("model").localEulerAngles = new Vector3(-31.0f, Rand.getDouble((float) 40, (float) 110), 66.0f);
+		shape.transform.Find("model").localEulerAngles = new Vector3(-31.0f, Rand.getDouble(40, 110), 66.0f);
 	}
 
 	/// <summary>
@@ -274,22 +273,22 @@ public class Boss : Drawable
 				float angleToPlayer = lookDirection + (float) Math.PI;
 				if (!(angleToPlayer <= (float) Math.PI))
 				{
-					angleToPlayer -= (2 * ((float) Math.PI));
+					angleToPlayer -= 2 * (float) Math.PI;
 				}
 				else if (!(angleToPlayer >= -(float) Math.PI))
 				{
-					angleToPlayer += (2 * ((float) Math.PI));
+					angleToPlayer += 2 * (float) Math.PI;
 				}
 				// Keeps the boss in the upper quarter arc, 45°–135° above the player, bouncing
 				// back at either edge.
 				if (!(angleToPlayer >= Mathf.PI / 4))
 				{
-					angleToPlayer = ((float) (Mathf.PI / 4));
+					angleToPlayer = Mathf.PI / 4;
 					strafeSpeed = -strafeSpeed;
 				}
 				else if (!(angleToPlayer <= 3 * Mathf.PI / 4))
 				{
-					angleToPlayer = ((float) (3 * Mathf.PI / 4));
+					angleToPlayer = 3 * Mathf.PI / 4;
 					strafeSpeed = -strafeSpeed;
 				}
 				lookDirection = angleToPlayer + (float) Math.PI;
@@ -299,7 +298,7 @@ public class Boss : Drawable
 			{
 				if (moveType == MoveType.straight)
 				{
-					lookDirection = ((float) (Mathf.Atan2(toPlayer.y, toPlayer.x)));
+					lookDirection = Mathf.Atan2(toPlayer.y, toPlayer.x);
 				}
 				else
 				{
@@ -323,13 +322,13 @@ public class Boss : Drawable
 			// records the player position for the next frame's movement.
 			if (!(loc.y - playerLoc.y <= distanceFromPlayer))
 			{
-				lookDirection = ((float) (Mathf.Atan2(toPlayer.y, toPlayer.x)));
+				lookDirection = Mathf.Atan2(toPlayer.y, toPlayer.x);
 				m = distance - distanceFromPlayer;
 				// Slows near the target distance rather than overshooting; speed is capped at
 				// moveSpeed.
 				if (!(m <= moveSpeed))
 				{
-					m = ((float) moveSpeed);
+					m = moveSpeed;
 				}
 				loc += new Vector3(m * Mathf.Cos(lookDirection) * dt, m * Mathf.Sin(lookDirection) * dt, 0);
 			}
@@ -367,8 +366,7 @@ public class Boss : Drawable
 	public virtual string getDescription()
 	{
 		string description = String.Empty;
-		int i = ((int) (0));
-		for (; i < abilities.length; i++)
+		for (int i = 0; i < abilities.length; i++)
 		{
 			description += (string) abilities[i];
 			if (i == abilities.length - 1)
@@ -404,7 +402,7 @@ public class Boss : Drawable
 				if (!(shootReload > 0))
 				{
 					shootReload = shootSpeed;
-					shootReload *= Rand.getDouble((float) (0.3), (float) (1.3));
+					shootReload *= Rand.getDouble(0.3f, 1.3f);
 					((BossMissileLauncher) shape.GetComponent(typeof(BossMissileLauncher))).launchMissiles(this);
 					((SoundPlayer) shape.GetComponent(typeof(SoundPlayer))).play(0);
 				}

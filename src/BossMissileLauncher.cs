@@ -37,11 +37,11 @@ public class BossMissileLauncher : MonoBehaviour
 			float delay = order * boss.missileDelay;
 			float dir = boss.lookDirection - angleDiff * (boss.nProjectiles - 1) / 2 + angleDiff * order;
 			// Missiles start one boss radius ahead, at the player's height.
-			Missile missile = new Missile(boss.game, new Vector3(boss.loc.x + ((float) (boss.size * Mathf.Cos(boss.lookDirection))), boss.loc.y + ((float) (boss.size * Mathf.Sin(boss.lookDirection))), boss.loc.z + ((float) (boss.size)) - ((float) (boss.game.getPlayer().size))), dir, boss);
+			Missile missile = new Missile(boss.game, new Vector3(boss.loc.x + boss.size * Mathf.Cos(boss.lookDirection), boss.loc.y + boss.size * Mathf.Sin(boss.lookDirection), boss.loc.z + boss.size - boss.game.getPlayer().size), dir, boss);
 			boss.game.world.addDrawable(missile);
 			// Wait is missileDelay frames turned into seconds; a delay of zero still yields once
 			// per missile.
-			yield return new WaitForSeconds(((float) (boss.missileDelay)) / Data.FPS);
+			yield return new WaitForSeconds(boss.missileDelay / Data.FPS);
 		}
 	}
 

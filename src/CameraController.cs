@@ -25,15 +25,15 @@ public class CameraController : MonoBehaviour
 	{
 		this.targetAngle = targetAngle;
 		this.targetY = targetY;
-		timer = ((float) (0));
+		timer = 0;
 		moving = true;
 	}
 
 	public virtual void zoomIn()
 	{
 		// Zoom is instant; reset restores 60 after the timer passes one second.
-		this.camera.fieldOfView = ((float) (30));
-		timer = ((float) (0));
+		this.camera.fieldOfView = 30;
+		timer = 0;
 		moving = true;
 	}
 
@@ -44,9 +44,9 @@ public class CameraController : MonoBehaviour
 	{
 		targetAngle = initialAngle;
 		targetY = initialY;
-		timer = ((float) (0));
+		timer = 0;
 		moving = false;
-		this.camera.fieldOfView = ((float) (60));
+		this.camera.fieldOfView = 60;
 	}
 
 	/// <summary>
@@ -56,10 +56,10 @@ public class CameraController : MonoBehaviour
 	{
 		initialAngle = transform.localEulerAngles.x;
 		targetAngle = initialAngle;
-		rotateSpeed = ((float) (80));
+		rotateSpeed = 80;
 		initialY = transform.localPosition.y;
 		targetY = initialY;
-		moveSpeed = ((float) (500));
+		moveSpeed = 500;
 		moving = false;
 	}
 
@@ -71,12 +71,12 @@ public class CameraController : MonoBehaviour
 		float newAngle = transform.localEulerAngles.x;
 		if (!(Mathf.Abs(targetAngle - newAngle) <= float.Epsilon))
 		{
-			float aDelta = ((float) (targetAngle - newAngle));
+			float aDelta = targetAngle - newAngle;
 			// Steps move at most rotateSpeed per second: 80°/s at 60 fps is about 1.33° per frame;
 			// smaller gaps close in one step.
 			if (!(Mathf.Abs(aDelta) <= rotateSpeed * dt))
 			{
-				aDelta = ((float) (((float) (aDelta / Mathf.Abs(targetAngle - newAngle) * rotateSpeed * dt))));
+				aDelta = aDelta / Mathf.Abs(targetAngle - newAngle) * rotateSpeed * dt;
 			}
 			newAngle += aDelta;
 			transform.localEulerAngles = new Vector3(newAngle, 0, 0);
@@ -84,11 +84,11 @@ public class CameraController : MonoBehaviour
 		float newY = transform.localPosition.y;
 		if (!(Mathf.Abs(targetY - newY) <= float.Epsilon))
 		{
-			float yDelta = ((float) (targetY - newY));
+			float yDelta = targetY - newY;
 			// Height moves the same way, capped at 500 units per second.
 			if (!(Mathf.Abs(yDelta) <= moveSpeed * dt))
 			{
-				yDelta = ((float) (((float) (yDelta / Mathf.Abs(targetY - newY) * moveSpeed * dt))));
+				yDelta = yDelta / Mathf.Abs(targetY - newY) * moveSpeed * dt;
 			}
 			newY += yDelta;
 			Vector3 position = transform.localPosition;

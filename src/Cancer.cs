@@ -26,9 +26,9 @@ public class Cancer : MonoBehaviour, Drawable {
         
         while (i < (50)) {
             
-            var o = (GameObject) (Instantiate(cancerPrefab));
+            var o = (GameObject) Instantiate(cancerPrefab);
             DontDestroyOnLoad(o);
-            ((Renderer) o.renderer).sharedMaterial = cancerMaterial;
+            o.renderer.sharedMaterial = cancerMaterial;
             o.active = false;
             freeCancers.Add(o);
             allCancers.Push(o);
@@ -130,8 +130,8 @@ public class Cancer : MonoBehaviour, Drawable {
         dead = false;
         fullGrown = false;
         nChildren = 0;
-        growSpeed = (float) (Rand.getDouble(7, 10));
-        deathRotation = new Vector3((float) (Rand.getDouble(-1, 1)), (float) (Rand.getDouble(-1, 1)), (float) (Rand.getDouble(-1, 1)));
+        growSpeed = Rand.getDouble(7, 10);
+        deathRotation = new Vector3(Rand.getDouble(-1, 1), Rand.getDouble(-1, 1), Rand.getDouble(-1, 1));
         
         int i;
         double r;
@@ -195,9 +195,9 @@ public class Cancer : MonoBehaviour, Drawable {
         }
         
         shakeSpeed = 0;
-        direction = (float) (Rand.getDouble(0, (2 * Mathf.PI)));
+        direction = Rand.getDouble(0, (2 * Mathf.PI));
         // Heads within π/4 of the x axis, turned by π when getInt returns 1.
-        direction = (float) (Rand.getDouble(-Mathf.PI / 4, Mathf.PI / 4) + (Rand.getInt(0, 1) * Mathf.PI));
+        direction = Rand.getDouble(-Mathf.PI / 4, Mathf.PI / 4) + Rand.getInt(0, 1) * Mathf.PI;
         
         // A moving cell never also gets the shaking speed. Each effect has a 10% chance, or is
         // forced the first time its mode appears.
@@ -238,7 +238,7 @@ public class Cancer : MonoBehaviour, Drawable {
             
         }
         
-        ((MeshFilter) ((Component) this).GetComponent(typeof(MeshFilter))).mesh = game.getCancerMesh();
+        ((MeshFilter) GetComponent(typeof(MeshFilter))).mesh = game.getCancerMesh();
         // updateToRythm refuses to split a cell whose mesh level no longer matches the game level.
         meshLevel = game.getLevel();
         // die resets the layer to 0.
@@ -341,10 +341,10 @@ public class Cancer : MonoBehaviour, Drawable {
             }
             
             for (int i = 0; (i < amount); i++) {
-                var angle = (float) (Rand.getDouble(0, (2 * Mathf.PI)));
+                var angle = Rand.getDouble(0, (2 * Mathf.PI));
                 // Uses the target radius because the cell may still be growing. Enemies land
                 // within 60% of it, for example within 180 for a radius of 300.
-                var radius = (float) (Rand.getDouble(0, ((getTargetRadius() * 0.6f))));
+                var radius = Rand.getDouble(0, ((getTargetRadius() * 0.6f)));
                 
                 var spawnLoc = new Vector3((loc.x + (radius * Mathf.Cos(angle))), (loc.y + (radius * Mathf.Sin(angle))), loc.z);
                 
@@ -500,7 +500,7 @@ public class Cancer : MonoBehaviour, Drawable {
             age += dt;
             
             if ((shakeSpeed > 0)) {
-                direction += (((float) (Rand.getDouble(-0.1f, 0.1f)) * dt));
+                direction += Rand.getDouble(-0.1f, 0.1f) * dt;
                 change = true;
                 loc += (new Vector3(shakeSpeed * Mathf.Cos(direction) * dt, shakeSpeed * Mathf.Sin(direction) * dt, 0));
                 
@@ -586,7 +586,7 @@ public class Cancer : MonoBehaviour, Drawable {
                     // parentAngle − π/4 and child 1 at parentAngle. With 1 child it aims at
                     // parentAngle.
                     var angleDiff = (((this.maxChildren - 1) * Mathf.PI) / 4);
-                    var mid = (this.parentAngle - ((float) (((angleDiff * this.maxChildren) / 2))) + ((angleDiff * i)));
+                    var mid = this.parentAngle - angleDiff * this.maxChildren / 2 + angleDiff * i;
                     var minAngle = mid - angleTol;
                     var maxAngle = mid + angleTol;
                     // Keeps growth within [π/4, 3π/4], narrowed to [π/3, 2π/3] on level 1, so the
@@ -601,11 +601,11 @@ public class Cancer : MonoBehaviour, Drawable {
                         minAngle = minAngleAllowed;
                     }
                     
-                    if ((maxAngle > ((float) (Mathf.PI)) - minAngleAllowed)) {
-                        maxAngle = ((float) (Mathf.PI)) - minAngleAllowed;
+                    if (maxAngle > Mathf.PI - minAngleAllowed) {
+                        maxAngle = Mathf.PI - minAngleAllowed;
                     }
                     
-                    angle = (float) (Rand.getDouble(minAngle, maxAngle));
+                    angle = Rand.getDouble(minAngle, maxAngle);
                 }
                 
                 growChild(angle);
@@ -621,7 +621,7 @@ public class Cancer : MonoBehaviour, Drawable {
         // This is the distance the player covers in one beat, for example speed 5 × 0.4 s × 60 FPS
         // = 120.
         var distance = (((playerSpeed * timeToPass) * Data.FPS));
-        distance *= (float) (Rand.getDouble(0.8f, 1.2f));
+        distance *= Rand.getDouble(0.8f, 1.2f);
         
         // Children grow 30% farther when the player is within 350.
         if ((!(Vector3.Distance(loc, game.getPlayer().getLoc()) >= 350))) {
@@ -653,13 +653,13 @@ public class Cancer : MonoBehaviour, Drawable {
         if (((this.game.hasMode("fly") || this.game.hasMode("jump")) && (Rand.getDouble() < 0.2f))) {
             
             if ((this.game.hasMode("fly"))) {
-                speed += (float) (Rand.getDouble(20, 140));
+                speed += Rand.getDouble(20, 140);
             } else {
                 
                 if ((this.game.getLevel() >= 2)) {
-                    speed += (float) (Rand.getDouble(20, 90));
+                    speed += Rand.getDouble(20, 90);
                 } else {
-                    speed += (float) (Rand.getDouble(20, 40));
+                    speed += Rand.getDouble(20, 40);
                 }
                 
             }
@@ -675,7 +675,7 @@ public class Cancer : MonoBehaviour, Drawable {
         var childObj = createCancer();
         
         if ((!((childObj == null)))) {
-            var childCancer = (Cancer) (childObj.GetComponent(typeof(Cancer)));
+            var childCancer = (Cancer) childObj.GetComponent(typeof(Cancer));
             // The child starts at radius 0.01 and grows to distance.
             childCancer.setup(game, childLoc, distance, 0.01f, angle, splitAge + 1);
             game.addCancer(childCancer);
@@ -703,14 +703,14 @@ public class Cancer : MonoBehaviour, Drawable {
         // This has a 10% chance, or 20% with morebrokenfloors.
         if ((Rand.getDouble() < prob)) {
             
-            var mesh = ((MeshFilter) (((Component) this).GetComponent(typeof(MeshFilter)))).mesh;
+            var mesh = ((MeshFilter) GetComponent(typeof(MeshFilter))).mesh;
             var verts = mesh.vertices;
             
             // Triangle meshes with 4 vertices are never dented. Index 0 is the centre and is never
             // moved; a rim vertex is pulled in to 5–30% of its distance.
             if (((verts.Length > 4))) {
                 var toDis = Rand.getInt(1, ((mesh.vertices.Length) - 1));
-                verts[toDis] *= ((float) (Rand.getDouble(0.05f, 0.3f)));
+                verts[toDis] *= Rand.getDouble(0.05f, 0.3f);
                 mesh.vertices = verts;
                 mesh.RecalculateNormals();
             }
@@ -732,7 +732,7 @@ public class Cancer : MonoBehaviour, Drawable {
         gameObject.collider.enabled=false;
         
         if ((!((levelText == null)))) {
-            ((Faller) (levelText.GetComponent(typeof(Faller)))).fall();
+            ((Faller) levelText.GetComponent(typeof(Faller))).fall();
         }
         
     }
@@ -766,7 +766,7 @@ public class Cancer : MonoBehaviour, Drawable {
         angle -= (((transform.eulerAngles.z / 180) * Mathf.PI));
         var magis = rel.magnitude;
         rel = new Vector3((magis * Mathf.Cos(angle)), (magis * Mathf.Sin(angle)), 0);
-        return MeshCollisionHandler.isCollision(((MeshFilter) (((Component) this).GetComponent(typeof(MeshFilter)))).mesh, rel);
+        return MeshCollisionHandler.isCollision(((MeshFilter) GetComponent(typeof(MeshFilter))).mesh, rel);
     }
 
     public virtual bool isDone() {

@@ -7,9 +7,9 @@ public class ColorHelper {
     /// Alpha is untouched. Max is applied before min, so if min &gt; max the result is min.
     /// </summary>
     public static Color randomAdd(Color color, float amount, float min, float max) {
-        color.r += ((float) (Rand.getDouble(-amount, amount)));
-        color.g += ((float) (Rand.getDouble(-amount, amount)));
-        color.b += ((float) (Rand.getDouble(-amount, amount)));
+        color.r += Rand.getDouble(-amount, amount);
+        color.g += Rand.getDouble(-amount, amount);
+        color.b += Rand.getDouble(-amount, amount);
         
         if ((color.r > max)) {
             color.r = max;

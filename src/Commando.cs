@@ -35,7 +35,7 @@ public class Commando : Drawable {
         }) * 1.5f);
         var playerLoc = this.game.getPlayer().getLoc();
         // Within π/8 of straight up, which places it ahead of the player.
-        var angle = (float) (Rand.getDouble(3 * Mathf.PI / 8, 5 * Mathf.PI / 8));
+        var angle = Rand.getDouble(3 * Mathf.PI / 8, 5 * Mathf.PI / 8);
         loc = new Vector3((playerLoc.x + (dist * Mathf.Cos(angle))), (playerLoc.y + (dist * Mathf.Sin(angle))), this.game.getPlayer().getGroundZ());
         var dir = (playerLoc - loc);
         dist = dir.magnitude;
@@ -51,13 +51,13 @@ public class Commando : Drawable {
     }
 
     public virtual void init() {
-        shape = (GameObject) (UnityEngine.Object.Instantiate(game.globals.commandoPrefab));
+        shape = (GameObject) UnityEngine.Object.Instantiate(game.globals.commandoPrefab);
         shape.transform.position = loc;
         shape.transform.eulerAngles = new Vector3(0, 0, (moveDirection * 180 / Mathf.PI));
         shape.transform.localScale = new Vector3((size * 2), (size * 2), (size * 2));
         var model = shape.transform.Find("model");
-        model.localEulerAngles = new Vector3(0, 90, (float) (Rand.getDouble(-135, -45)));
-        var sp = (SoundPlayer) (shape.GetComponent(typeof(SoundPlayer)));
+        model.localEulerAngles = new Vector3(0, 90, Rand.getDouble(-135, -45));
+        var sp = (SoundPlayer) shape.GetComponent(typeof(SoundPlayer));
         sp.play(1);
     }
 
@@ -84,7 +84,7 @@ public class Commando : Drawable {
                         moveSpeed *= (1.5f);
                     } else {
                         player.damage(0.5f, "a Commando got to you!");
-                        var sp = (SoundPlayer) (shape.GetComponent(typeof(SoundPlayer)));
+                        var sp = (SoundPlayer) shape.GetComponent(typeof(SoundPlayer));
                         sp.play();
                         dead = true;
                     }

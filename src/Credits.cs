@@ -88,7 +88,7 @@ public class Credits : MonoBehaviour, DrawableInterface
 			
 			SquareParticle[] particles = SquareParticle.spawn(this,new Vector3(0f,-15f,-15f), background.renderer.sharedMaterial, 150);
 			foreach(SquareParticle p in particles){
-				p.loc.x = p.loc.x + (float)Rand.getDouble(-50f, 50f);
+				p.loc.x = p.loc.x + Rand.getDouble(-50f, 50f);
 				p.init();
 				p.moveSpeed = p.moveSpeed*5;
 			}

@@ -30,14 +30,14 @@ public class Debris : Drawable, DamageTaker
 	public virtual void  init()
 	{
 		loc = cancer.getLoc();
-		float angle = (float)Rand.getDouble(0, Mathf.PI * 2);
-		float radius = (float)Rand.getDouble(0, cancer.getTargetRadius());
+		float angle = Rand.getDouble(0, Mathf.PI * 2);
+		float radius = Rand.getDouble(0, cancer.getTargetRadius());
 		if (game.hasMode("apocalypse"))
 		{
 			// Apocalypse mode doubles the scatter radius around the cancer.
 			radius *= 2;
 		}
-		loc += new Vector3((float)(radius * Mathf.Cos(angle)), (float)(radius * Mathf.Sin(angle)), 0);
+		loc += new Vector3(radius * Mathf.Cos(angle), radius * Mathf.Sin(angle), 0);
 		float dist = Vector.Distance2D(loc, game.getPlayer().getLoc());
 		float timeToHit = dist / game.getPlayer().getMoveSpeed();
 
@@ -54,9 +54,9 @@ public class Debris : Drawable, DamageTaker
 			// sizes are whole numbers.
 			size = (int)Rand.getDouble(40, 150);
 		}
-		orientation = new Vector3((float)Rand.getDouble(0, Mathf.PI * 2), (float)Rand.getDouble(0, Mathf.PI * 2), (float)Rand.getDouble(0, Mathf.PI * 2));
+		orientation = new Vector3(Rand.getDouble(0, Mathf.PI * 2), Rand.getDouble(0, Mathf.PI * 2), Rand.getDouble(0, Mathf.PI * 2));
 		
-		color = new Color((float)Rand.getDouble(0.3f, 0.5f), (float)Rand.getDouble(0.0f, 0.1f), (float)Rand.getDouble(0.9f, 1.0f));
+		color = new Color(Rand.getDouble(0.3f, 0.5f), Rand.getDouble(0.0f, 0.1f), Rand.getDouble(0.9f, 1.0f));
 
 		shape = (GameObject)GameObject.Instantiate(game.globals.debrisPrefab);
 		shape.transform.position=loc;
@@ -64,7 +64,7 @@ public class Debris : Drawable, DamageTaker
 		shape.transform.localScale=shape.transform.localScale*size;
 		
 
-	    ((Damager)(shape.GetComponent(typeof(Damager)))).init(this, game.getPlayer(), "a meteor hit you!");
+	    ((Damager)shape.GetComponent(typeof(Damager))).init(this, game.getPlayer(), "a meteor hit you!");
 	}
 	
 	public virtual void  update(float dt, bool tick)

@@ -77,7 +77,7 @@ public class Enemy : Drawable
 		shape.transform.localScale=new Vector3(size*2,size*2,size*2);
 		shape.transform.Find("cube").transform.localEulerAngles = new Vector3(Rand.getInt(0, 3)*90, Rand.getInt(0, 3)*90, Rand.getInt(0, 3)*90);
 		shape.transform.position=loc;
-		float angle = (float)Rand.getDouble(0,Mathf.PI*2);
+		float angle = Rand.getDouble(0,Mathf.PI*2);
 		shape.transform.eulerAngles = new Vector3(0, 0, angle*180/Mathf.PI);
 		mover = ((CubeMover)shape.GetComponent(typeof(CubeMover)));
 		mover.init(angle, this.moveSpeed, this.size);
@@ -155,7 +155,7 @@ public class Enemy : Drawable
 				// Smartermobs or rabies chases the player.
 				if (game.hasMode("smartermobs") || !game.hasMode("smartmobs") || rabies)
 				{
-					float angle2 = (float)Mathf.Atan2(loc2.y, loc2.x);
+					float angle2 = Mathf.Atan2(loc2.y, loc2.x);
 					if (!(game.hasMode("smartermobs")||rabies))
 						angle2+=Mathf.PI;
 					

@@ -19,7 +19,7 @@ public class FPSTimer : MonoBehaviour
 	
 	public virtual void  Start()
 	{
-		if (! (bool) GetComponent(typeof(GUIText)))
+		if (!GetComponent(typeof(GUIText)))
 		{
 			print("FramesPerSecond needs a GUIText component!");
 			enabled = false;

@@ -51,10 +51,10 @@ public class Pillar : Drawable, DamageTaker {
 		
 		shape = (GameObject) GameObject.Instantiate(this.game.globals.pillarPrefab);
 		
-		float angle = (float) Rand.getDouble(0, Mathf.PI * 2);
+		float angle = Rand.getDouble(0, Mathf.PI * 2);
 		// Spawn spot is at most 70% of the platform's target radius from its centre, so it stays
 		// clear of the rim.
-		float distanceFromMiddle = (float) Rand.getDouble(0, this.cancer.getTargetRadius() * 0.7f);
+		float distanceFromMiddle = Rand.getDouble(0, this.cancer.getTargetRadius() * 0.7f);
 		
 		loc.x = loc.x + distanceFromMiddle * Mathf.Cos(angle);
 		loc.y = loc.y + distanceFromMiddle * Mathf.Sin(angle);
@@ -65,10 +65,10 @@ public class Pillar : Drawable, DamageTaker {
 		angle = Mathf.Atan2(difference.y, difference.x);
 		shape.transform.eulerAngles = new Vector3(0, 0, angle * 180 / Mathf.PI);
 		
-		size = (float) Rand.getDouble(20.0f, 30.0f);
+		size = Rand.getDouble(20.0f, 30.0f);
 		
 		if ( game.hasMode("bigpillar"))
-			size = (float) Rand.getDouble(20f, 45.0f);
+			size = Rand.getDouble(20f, 45.0f);
 		
 		shape.transform.localScale = new Vector3(size, size, size * 0.7f);
 		

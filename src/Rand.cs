@@ -50,7 +50,7 @@ public class Rand {
 		
 		// Gives a standard normal value (mean 0, spread 1); the second value, from x2, is thrown
 		// away.
-		w = (float) Mathf.Sqrt((-2.0f * Mathf.Log(w)) / w);
+		w = Mathf.Sqrt((-2.0f * Mathf.Log(w)) / w);
 		
 		y1 = x1 * w;
 		
