@@ -13,9 +13,6 @@ public class Background : MonoBehaviour
 	public float windDirection;
 	public int circleCount = 20;
 	private BackgroundCircleLayer circles;
-	public Background()
-	{
-	}
 
 	public virtual void setGame(Game game)
 	{
@@ -49,9 +46,5 @@ public class Background : MonoBehaviour
 			circle.setGame(game, this, initialCircles);
 			circles.add(circle);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -17,9 +17,6 @@ public class BackgroundCircle : MonoBehaviour
 	public float currentSizeOffset;
 	public float currentSizeOffsetDirection;
 	public BackgroundCircleLayer layer;
-	public BackgroundCircle()
-	{
-	}
 
 	/// <summary>
 	/// Places a circle at a random depth; nearer circles (smaller z) move faster and draw larger,
@@ -97,9 +94,5 @@ public class BackgroundCircle : MonoBehaviour
 		// The offset stretches x and z in opposite amounts, so the circle wobbles while its
 		// overall size stays steady.
 		transform.localScale = new Vector3(size * (1 + (currentSizeOffset * maxSizeOffset)), 0, size * (1 + ((1 - currentSizeOffset) * maxSizeOffset)));
-	}
-
-	public virtual void Main()
-	{
 	}
 }

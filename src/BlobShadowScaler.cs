@@ -47,8 +47,4 @@ public class BlobShadowScaler : MonoBehaviour
 		float newOrthographicSize = transform.parent.transform.localScale.x / initialLocalScaleX * initialOrthographicSize;
 		projector.orthographicSize = newOrthographicSize;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -6,9 +6,6 @@ using UnityScript.Lang;
 [Serializable]
 public class BossMissileLauncher : MonoBehaviour
 {
-	public BossMissileLauncher()
-	{
-	}
 	public virtual void launchMissiles(Boss boss)
 	{
 		StartCoroutine(launchDelayed(boss));
@@ -43,9 +40,5 @@ public class BossMissileLauncher : MonoBehaviour
 			// per missile.
 			yield return new WaitForSeconds(boss.missileDelay / Data.FPS);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -13,9 +13,6 @@ public class CameraController : MonoBehaviour
 	public float moveSpeed;
 	public bool moving;
 	public float timer;
-	public CameraController()
-	{
-	}
 
 	/// <summary>
 	/// Both angle and height ease toward their targets; after about one second of movement the
@@ -105,9 +102,5 @@ public class CameraController : MonoBehaviour
 		{
 			this.reset();
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -83,7 +83,6 @@ public class Cancer : MonoBehaviour, Drawable {
 
     public virtual void setup(Game game, Vector3 loc, float parentAngle, bool veryFirstCancer) {
         this.game = game;
-        this.game = game;
         this.loc = loc;
         this.radius = 200;
         this.targetRadius = this.radius;

@@ -43,7 +43,7 @@ public class CancerMesh {
     /// Levels 2, 3 and 4 use 8, 4 and 3 sides. Levels above 4 keep the triangle.
     /// </summary>
     public virtual void upgrade() {
-        level += (1);
+        level += 1;
         
         if ((level == 2)) {
             generateMesh(8);
@@ -74,8 +74,7 @@ public class CancerMesh {
         vertices[0] = new Vector3(0, 0, 0);
         
         for (int i = 0; (i < nAngles); i++) {
-            int angleNum = i;
-            float angle = (((float) (angleNum)) / nAngles * 2 * Mathf.PI);
+            float angle = (float) i / nAngles * 2 * Mathf.PI;
             vertices[i + 1] = new Vector3(0.5f * Mathf.Cos(angle), 0.5f * Mathf.Sin(angle), 0);
         }
         

@@ -229,8 +229,7 @@ public class Credits : MonoBehaviour, DrawableInterface
 		
 		
 		int i = Rand.getInt(2, tips.Length-1);
-		string s2 = tips[i];
-		return s2;
+		return tips[i];
 	}
 	
 	/// <summary>

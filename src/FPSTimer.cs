@@ -45,7 +45,7 @@ public class FPSTimer : MonoBehaviour
 		if (timeleft <= 0.0f)
 		{
 			// display two fractional digits (f2 format)
-			GetComponent<GUIText>().text = string.Empty + (accum / frames).ToString("f2");
+			GetComponent<GUIText>().text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0.0f;
 			frames = 0;

@@ -48,10 +48,7 @@ public class Faller : MonoBehaviour {
 	/// Dead only after falling 1500 units past the z where the fall began.
 	/// </summary>
 	public virtual bool isDead () {
-		var b = this.falling;
-		if (b)
-			b = this.transform.position.z > this.originalZ + 1500;
-		return b;
+		return this.falling && this.transform.position.z > this.originalZ + 1500;
 	}
 
 	

@@ -328,8 +328,7 @@ public class Game : MonoBehaviour, DrawableInterface {
 				else if (rs <= 0.75f) size = 3;
 				else size = 2;
 			}
-			Boss b = null;
-			b = new Boss(this,size,null);
+			Boss b = new Boss(this,size,null);
 			world.addDrawable(b);
 			// Adds one linked boss for each smaller size down to 1, each passed the first boss b.
 			// A size of 3 spawns bosses of size 3, 2 and 1.
@@ -576,9 +575,7 @@ public class Game : MonoBehaviour, DrawableInterface {
 	}
 	
 	public virtual bool isWeb() {
-		var of = Application.platform == RuntimePlatform.WindowsWebPlayer;
-		if (!of) of = Application.platform == RuntimePlatform.OSXWebPlayer;
-		return of;
+		return Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.OSXWebPlayer;
 	}
 	
 	public virtual float getSpeedMultiplier() {

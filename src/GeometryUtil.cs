@@ -9,9 +9,7 @@ public class GeometryUtil {
 /// p1 must differ from p2 or u divides by zero.
 /// </summary>
 public static Vector3 projectPointOnLine (Vector3 p1, Vector3 p2, Vector3 p){
-  Vector3 first = p;
-  
-  float u = ((first.x - p1.x)*(p2.x-p1.x) + (first.y-p1.y)*(p2.y-p1.y))/(Vector3.Distance(p1,p2) * Vector3.Distance(p1,p2));
+  float u = ((p.x - p1.x)*(p2.x-p1.x) + (p.y-p1.y)*(p2.y-p1.y))/(Vector3.Distance(p1,p2) * Vector3.Distance(p1,p2));
   
   return new Vector3(p1.x + u*(p2.x-p1.x), p1.y + u*(p2.y-p1.y), 0f);  
 }
@@ -23,9 +21,7 @@ public static Vector3 projectPointOnLine (Vector3 p1, Vector3 p2, Vector3 p){
 /// endpoint is used instead.
 /// </summary>
 public static float distancePointFromLine (Vector3 p1, Vector3 p2, Vector3 p){
-  Vector3 first = p;
-
-  float u = ((first.x - p1.x)*(p2.x-p1.x) + (first.y-p1.y)*(p2.y-p1.y))/(Vector3.Distance(p1,p2) * Vector3.Distance(p1,p2));
+  float u = ((p.x - p1.x)*(p2.x-p1.x) + (p.y-p1.y)*(p2.y-p1.y))/(Vector3.Distance(p1,p2) * Vector3.Distance(p1,p2));
   
   if(u < 0.0f) return Vector3.Distance(p1, p);
   else if(u > 1.0f) return Vector3.Distance(p2, p);

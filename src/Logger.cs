@@ -10,10 +10,6 @@ public class Logger : MonoBehaviour
 	
 	private bool logEnabled = true;
 	
-	public Logger ()
-	{
-	}
-
 
 	static UnityScript.Lang.Array lines = new UnityScript.Lang.Array();
 	static List<string> allLines = new List<string>();

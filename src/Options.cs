@@ -150,7 +150,7 @@ public class Options : MonoBehaviour {
 			return 1f;
 		else {
 			// e.g. 254 dpi scales the GUI by 1.5, and 169 dpi by about 1.0.
-			return 1.5f * (Screen.dpi + 0) / 254f;
+			return 1.5f * Screen.dpi / 254f;
 		}
 	}
 	

@@ -114,15 +114,13 @@ public class Pillar : Drawable, DamageTaker {
 			if ( cancer.isDying() )
 				((Faller)shape.GetComponent(typeof(Faller))).fall();
 			
-			float duckRatio = 1.0f;
-			
 			phaseTime += dt;
 			
 			// Rabid pillars run their phase twice as fast, so they hop twice as often.
 			if ( rabies )
 				phaseTime += dt;
 			
-			duckRatio = duckLerp.interpolate(phaseTime);
+			float duckRatio = duckLerp.interpolate(phaseTime);
 			
 			float zOffset = 0;
 			if ( jumping )
@@ -183,7 +181,7 @@ public class Pillar : Drawable, DamageTaker {
 		((SoundPlayer)shape.GetComponent(typeof(SoundPlayer))).play();
 		((Faller)shape.GetComponent(typeof(Faller))).fall();
 		
-		SquareParticle[] particles = SquareParticle.spawn(game, loc, game.globals.pillarMaterial, Rand.getInt(40, 50));
+		SquareParticle.spawn(game, loc, game.globals.pillarMaterial, Rand.getInt(40, 50));
 	}
 	
 	public virtual void destroy() {

@@ -296,7 +296,6 @@ public class Player : Drawable {
 				float draggerSize = game.draggerSprite.width;
 
 				float availableTravel = game.arrowSprite.width - draggerSize;
-				float actualWidth = game.globals.mainCamera.camera.pixelWidth;
 				float arrowLocLeft = game.arrowSprite.position.x;
 			
 				draggerLoc.x = arrowLocLeft + dragInterp * availableTravel;
@@ -514,15 +513,13 @@ public class Player : Drawable {
 	public virtual void initGUI() {
 		float sizeMultiplier = Options.getGUIScale();
 		
-		int life = maxHealth;
-		
 		this.hearts = new UIProgressBar[maxHealth];
 		heartsBackground = new UISprite[maxHealth];
 		
 		int y = 20;
 		int x = 20;
 		
-		for ( int i = 0; i < life; i++ ) {
+		for ( int i = 0; i < maxHealth; i++ ) {
 			UIProgressBar healthBar = UIProgressBar.create("heart_full.png", 0, 0);
 			healthBar.value = 1;
 			healthBar.resizeTextureOnChange = true;

@@ -44,8 +44,6 @@ public class Roller : Drawable, DamageTaker{
         loc.x = (loc.x + distance * Mathf.Cos(dir));
         loc.y = (loc.y + distance * Mathf.Sin(dir));
 
-        float span = ((length-6)/2f);
-
         shape.transform.Find("model").Find("leftSide").Find("cylinder").
             GetComponent<Damager>().init(this, game.getPlayer(), "you hit a Roller");
         shape.transform.Find("model").Find("rightSide").Find("cylinder").
@@ -104,10 +102,8 @@ public class Roller : Drawable, DamageTaker{
             if (!cancer.isFullGrown()){
                 float ratio = cancer.getGrowthRatio();
                 
-                float ratioX = length * ratio;
-                
                 Vector3 scale = shape.transform.localScale;
-                scale.x = ratioX;
+                scale.x = length * ratio;
                 shape.transform.localScale = scale;
             }
             else{

@@ -9,7 +9,7 @@ public class SoundManager{
     /// </summary>
     public static void play(string sound){
         GameObject gameObject = new GameObject("Sound");
-        AudioSource source = (AudioSource) gameObject.AddComponent(typeof(AudioSource));
+        gameObject.AddComponent(typeof(AudioSource));
         gameObject.AddComponent(typeof(SoundDestroyer));
     }
 

@@ -8,10 +8,6 @@ public class Test : MonoBehaviour{
 
   public Vector3 loc;
 
-  public Test(){
-    
-  }
-
   public virtual void Start(){
     loc = new Vector3(Rand.getDouble(-40, 40), Rand.getDouble(-80, 80), -100);
     transform.position = loc;

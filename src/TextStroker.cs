@@ -8,8 +8,6 @@ public class TextStroker : MonoBehaviour {
 	/// Draws the label with its text colour multiplied, then sets the style's colour back.
 	/// </summary>
 	public static void stroke(float x, float y, float w, float h, string text, GUIStyle style, float multiplier){
-		int originalSize = style.fontSize;
-		
 		Color originalColor = style.normal.textColor;
 		
 		Color newColor = new Color(originalColor.r * multiplier, originalColor.g * multiplier, originalColor.b * multiplier);

@@ -44,19 +44,15 @@ public class TouchInterpreter : MonoBehaviour{
 
       if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved){
         if (dragFingerId == touch.fingerId){
-          Vector2 deltaPosition = touch.position - dragPosition;
           dragPosition = touch.position;
 					  
           if (game != null){
-            float arrowWidth = 320;
-            float arrowX = 0;
-	
             float distance = game.arrowSprite.width;
             float x = game.arrowSprite.position.x;
 		  
             // This maps the finger x across the arrow sprite to 1 → 0, so the left edge gives π
             // and the right edge gives 0.
-            arrowX = 1-Mathf.Clamp01((touch.position.x - x)/distance);
+            float arrowX = 1-Mathf.Clamp01((touch.position.x - x)/distance);
             moveDirection = arrowX * Mathf.PI;
           }
         }

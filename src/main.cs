@@ -12,8 +12,6 @@ public class main : MonoBehaviour {
     public GUIStyle levelLabel;
     public GUIStyle modeLabel;
     public float highScore;
-    public main() {
-    }
     public virtual void Start() {
         if (Options.isLowRes()) UnityEngine.Object.Destroy(logger);
     }
