@@ -94,7 +94,7 @@ public class Cancer : MonoBehaviour, Drawable {
             this.radius = 300;
             this.targetRadius = 300;
         } else {
-            this.parentAngle = (1.5707964f);
+            this.parentAngle = Mathf.PI / 2;
         }
         
         this.initialCancer = true;
@@ -564,19 +564,19 @@ public class Cancer : MonoBehaviour, Drawable {
             removeFromActiveCancers();
             
             for (int i = 0; (i < maxChildren); i++) {
-                var angle = 1.5707964f;
+                var angle = Mathf.PI / 2;
                 
                 // Initial cells always send their child straight up at π/2.
                 if ((!(initialCancer))) {
                     // Jitter is π/20 by default, π/8 with cancerangle2 and π/14 with cancerangle.
-                    var angleTol = 0.15707964f;
+                    var angleTol = Mathf.PI / 20;
                     
                     if (this.game.hasMode("cancerangle2")) {
-                        angleTol = 0.3926991f;
+                        angleTol = Mathf.PI / 8;
                     } else {
                         
                         if (this.game.hasMode("cancerangle")) {
-                            angleTol = 0.22439948f;
+                            angleTol = Mathf.PI / 14;
                         }
                         
                     }
@@ -590,10 +590,10 @@ public class Cancer : MonoBehaviour, Drawable {
                     var maxAngle = mid + angleTol;
                     // Keeps growth within [π/4, 3π/4], narrowed to [π/3, 2π/3] on level 1, so the
                     // floor never turns sideways or back.
-                    var minAngleAllowed = 0.7853982f;
+                    var minAngleAllowed = Mathf.PI / 4;
                     
                     if (this.game.getLevel() == 1) {
-                        minAngleAllowed = 1.0471976f;
+                        minAngleAllowed = Mathf.PI / 3;
                     }
                     
                     if ((minAngle < minAngleAllowed)) {

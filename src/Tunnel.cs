@@ -54,9 +54,9 @@ public class Tunnel : Drawable, DamageTaker{
 		// getInt(0,2) gives the three orientations; value 2 uses a fixed angle.
 		int direction = Rand.getInt(0, 2);
         if (direction == 2)
-            rotation = 4.31969f;
+            rotation = 11 * (float) Math.PI / 8;
         else
-            rotation = direction * (float) Math.PI / 2 - 0.3926991f;
+            rotation = direction * (float) Math.PI / 2 - (float) Math.PI / 8;
 		
 		rotationSpeed = 0;
 		if (swimmer)
@@ -72,7 +72,7 @@ public class Tunnel : Drawable, DamageTaker{
 						closer = true;
 						// The sinking distance is 90% of the radius; 40 gives 36.
 						closeDepth = (int) (radius * 0.9f);
-                        rotation = 2.7488937F;
+                        rotation = 7 * (float) Math.PI / 8;
 					}	
 		
 		shape = (GameObject) GameObject.Instantiate(game.globals.tunnelPrefab, loc, Quaternion.identity);
