@@ -12,14 +12,14 @@ public class Background : MonoBehaviour
 	public Game game;
 	public float windDirection;
 	public int circleCount = 20;
-	private BackgroundCircleLayer circles;
+	private BackgroundCircleLayer layer;
 
 	public virtual void setGame(Game game)
 	{
 		this.game = game;
 		// Wind heading in radians, chosen once per game in the range 0 to 2π.
 		windDirection = Rand.getDouble(0, 2 * (float) Math.PI);
-		circles = new BackgroundCircleLayer(0);
+		layer = new BackgroundCircleLayer(0);
 	}
 
 	public virtual void Start()
@@ -33,18 +33,18 @@ public class Background : MonoBehaviour
 			return;
 		}
 		// The round's first circles spread over the view; later ones enter upwind as others leave.
-		bool initialCircles = circles.circles.Count == 0;
-		foreach (BackgroundCircle circle in circles.circles.ToArray())
+		bool initialCircles = layer.circles.Count == 0;
+		foreach (BackgroundCircle circle in layer.circles.ToArray())
 		{
-			if (circle == null) circles.remove(circle);
+			if (circle == null) layer.remove(circle);
 		}
-		while (circles.circles.Count < circleCount)
+		while (layer.circles.Count < circleCount)
 		{
 			GameObject o = (GameObject) Instantiate(backgroundCirclePrefab);
 			o.transform.parent = transform;
 			BackgroundCircle circle = (BackgroundCircle) o.GetComponent(typeof(BackgroundCircle));
 			circle.setGame(game, this, initialCircles);
-			circles.add(circle);
+			layer.add(circle);
 		}
 	}
 }

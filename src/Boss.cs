@@ -252,11 +252,11 @@ public class Boss : Drawable
 			lookDirection += (float) Math.PI;
 			done = true;
 		}
-		float m;
+		float speed;
 		if (done)
 		{
-			m = moveSpeed;
-			loc += new Vector3(m * Mathf.Cos(lookDirection) * dt, m * Mathf.Sin(lookDirection) * dt, 0);
+			speed = moveSpeed;
+			loc += new Vector3(speed * Mathf.Cos(lookDirection) * dt, speed * Mathf.Sin(lookDirection) * dt, 0);
 			// Marked dead once more than 1000 units from the player, for the owner to remove.
 			if (!(distance <= 1000))
 			{
@@ -323,14 +323,14 @@ public class Boss : Drawable
 			if (!(loc.y - playerLoc.y <= distanceFromPlayer))
 			{
 				lookDirection = Mathf.Atan2(toPlayer.y, toPlayer.x);
-				m = distance - distanceFromPlayer;
+				speed = distance - distanceFromPlayer;
 				// Slows near the target distance rather than overshooting; speed is capped at
 				// moveSpeed.
-				if (!(m <= moveSpeed))
+				if (!(speed <= moveSpeed))
 				{
-					m = moveSpeed;
+					speed = moveSpeed;
 				}
-				loc += new Vector3(m * Mathf.Cos(lookDirection) * dt, m * Mathf.Sin(lookDirection) * dt, 0);
+				loc += new Vector3(speed * Mathf.Cos(lookDirection) * dt, speed * Mathf.Sin(lookDirection) * dt, 0);
 			}
 			else
 			{

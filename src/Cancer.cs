@@ -187,8 +187,8 @@ public class Cancer : MonoBehaviour, Drawable {
             
             // The pre-decrement runs the body exactly as many times as the starting value.
             for (int v = Rand.getInt(1, 1); ((--v) >= 0); ) {
-                var debr = new Debris(game, this);
-                game.world.addDrawable(debr);
+                var debris = new Debris(game, this);
+                game.world.addDrawable(debris);
             }
             
         }
@@ -365,14 +365,14 @@ public class Cancer : MonoBehaviour, Drawable {
             if ((game.hasMode("smalltunnel") && (Rand.getDouble() < 0.2f))) {
                 amount = Rand.getInt(2, 4);
                 
-                for (int i3 = 0; (i3 < amount); i3++) {
+                for (int i = 0; (i < amount); i++) {
                     var tunnel = new Tunnel(game, this, true);
                     game.world.addDrawable(tunnel);
                 }
                 
             } else {
-                var tunnel3 = new Tunnel(game, this, false);
-                game.world.addDrawable(tunnel3);
+                var tunnel = new Tunnel(game, this, false);
+                game.world.addDrawable(tunnel);
             }
             
         }
@@ -392,7 +392,7 @@ public class Cancer : MonoBehaviour, Drawable {
                 
             }
             
-            for (int i2 = 0; (i2 < amount); i2++) {
+            for (int i = 0; (i < amount); i++) {
                 var pillar = new Pillar(game, this);
                 game.world.addDrawable(pillar);
             }
@@ -400,8 +400,8 @@ public class Cancer : MonoBehaviour, Drawable {
         }
         
         if (((spawn == "debris"))) {
-            var debris2 = new Debris(game, this);
-            game.world.addDrawable(debris2);
+            var debris = new Debris(game, this);
+            game.world.addDrawable(debris);
         }
         
         // Same spawn as debris. The second list entry gives debris a second roll.
@@ -708,8 +708,8 @@ public class Cancer : MonoBehaviour, Drawable {
             // Triangle meshes with 4 vertices are never dented. Index 0 is the centre and is never
             // moved; a rim vertex is pulled in to 5–30% of its distance.
             if (((verts.Length > 4))) {
-                var toDis = Rand.getInt(1, ((mesh.vertices.Length) - 1));
-                verts[toDis] *= Rand.getDouble(0.05f, 0.3f);
+                var vertex = Rand.getInt(1, ((mesh.vertices.Length) - 1));
+                verts[vertex] *= Rand.getDouble(0.05f, 0.3f);
                 mesh.vertices = verts;
                 mesh.RecalculateNormals();
             }
@@ -763,8 +763,8 @@ public class Cancer : MonoBehaviour, Drawable {
         var angle = Mathf.Atan2(rel.y, rel.x);
         // Undoes the cell's z rotation so the point lines up with the unrotated mesh.
         angle -= (((transform.eulerAngles.z / 180) * Mathf.PI));
-        var magis = rel.magnitude;
-        rel = new Vector3((magis * Mathf.Cos(angle)), (magis * Mathf.Sin(angle)), 0);
+        var magnitude = rel.magnitude;
+        rel = new Vector3((magnitude * Mathf.Cos(angle)), (magnitude * Mathf.Sin(angle)), 0);
         return MeshCollisionHandler.isCollision(((MeshFilter) GetComponent(typeof(MeshFilter))).mesh, rel);
     }
 

@@ -82,27 +82,27 @@ public class CancerMesh {
         
         var uv = new Vector2[vertices.Length];
         
-        for (int i2 = 0; (i2 < uv.Length); i2++) {
-            uv[i2] = new Vector2(vertices[i2].x, vertices[i2].z);
+        for (int i = 0; (i < uv.Length); i++) {
+            uv[i] = new Vector2(vertices[i].x, vertices[i].z);
         }
         
         mesh.uv = uv;
         
         int[] triangles = new int[nAngles * 3];
         
-        for (int i3 = 0; (i3 < nAngles); i3++) {
-            var ind = (i3 * 3);
+        for (int i = 0; (i < nAngles); i++) {
+            var ind = (i * 3);
             triangles[ind] = 0;
-            triangles[ind + 1] = ((i3 + 1) % nAngles) + 1;
-            triangles[ind + 2] = i3 + 1;
+            triangles[ind + 1] = ((i + 1) % nAngles) + 1;
+            triangles[ind + 2] = i + 1;
         }
         
         mesh.triangles = triangles;
         
         var normals = new Vector3[nAngles + 1];
         
-        for (int i4 = 0; (i4 < (nAngles + 1)); i4++) {
-            normals[i4] = new Vector3(0, 0, -1);
+        for (int i = 0; (i < (nAngles + 1)); i++) {
+            normals[i] = new Vector3(0, 0, -1);
         }
         
         mesh.normals = normals;

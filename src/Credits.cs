@@ -159,8 +159,8 @@ public class Credits : MonoBehaviour, DrawableInterface
 		
 		// test input to return to menu
 		if(!Options.isMobile()) {
-			bool a = Input.GetAxis("Jump") == 1;
-			if(a && readyForReset)
+			bool jumpPressed = Input.GetAxis("Jump") == 1;
+			if(jumpPressed && readyForReset)
 				launchGame();
 		}		
 		

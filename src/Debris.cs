@@ -166,9 +166,9 @@ public class Debris : Drawable, DamageTaker
 			particles=SquareParticle.spawn(game, loc, game.globals.debrisMaterial, (int)Rand.getDouble(50, 70));
 		}
 
-		for (int ii = 0; ii < particles.Length; ii++)
+		for (int i = 0; i < particles.Length; i++)
 		{
-			particles[ii].moveSpeed *= 5f;
+			particles[i].moveSpeed *= 5f;
 		}
 	}
 

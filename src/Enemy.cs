@@ -109,12 +109,12 @@ public class Enemy : Drawable
 			if (age >= adultAge)
 			{
 				age = adultAge;
-				Player self=game.getPlayer();
+				Player player=game.getPlayer();
 				// Contact happens when the centres are closer than both sizes summed. The cube is
 				// removed after dealing 0.2 damage.
-				if (Vector3.Distance(self.getLoc(), loc)<self.size+size)
+				if (Vector3.Distance(player.getLoc(), loc)<player.size+size)
 				{
-					self.damage(0.2f, "you hit a Cuboid!");
+					player.damage(0.2f, "you hit a Cuboid!");
 					dead = true;
 				}
 				
@@ -146,7 +146,7 @@ public class Enemy : Drawable
 		if (age >= adultAge)
 		{
 			Player player=game.getPlayer();
-			Vector3 loc2=player.getLoc()-loc;
+			Vector3 toPlayer=player.getLoc()-loc;
 			float[] angles=mover.getViableAngles();
 			if (angles!=null)
 			{
@@ -155,19 +155,19 @@ public class Enemy : Drawable
 				// Smartermobs or rabies chases the player.
 				if (game.hasMode("smartermobs") || !game.hasMode("smartmobs") || rabies)
 				{
-					float angle2 = Mathf.Atan2(loc2.y, loc2.x);
+					float targetAngle = Mathf.Atan2(toPlayer.y, toPlayer.x);
 					if (!(game.hasMode("smartermobs")||rabies))
-						angle2+=Mathf.PI;
+						targetAngle+=Mathf.PI;
 					
 					float dist = float.PositiveInfinity;
-					for (int ii = 0; ii < angles.Length; ii++)
+					for (int i = 0; i < angles.Length; i++)
 					{
 						// The viable angle nearest the target is chosen. DeltaAngle handles the
 						// wrap around 360 degrees.
-						if (Mathf.Abs(Mathf.DeltaAngle(angles[ii] * 180 / Mathf.PI, angle2 * 180 / Mathf.PI)) < dist)
+						if (Mathf.Abs(Mathf.DeltaAngle(angles[i] * 180 / Mathf.PI, targetAngle * 180 / Mathf.PI)) < dist)
 						{
-							angle = angles[ii];
-							dist = Mathf.Abs(Mathf.DeltaAngle(angles[ii] * 180 / Mathf.PI, angle2 * 180 / Mathf.PI));
+							angle = angles[i];
+							dist = Mathf.Abs(Mathf.DeltaAngle(angles[i] * 180 / Mathf.PI, targetAngle * 180 / Mathf.PI));
 						}
 					}
 				}

@@ -128,11 +128,11 @@ public class Game : MonoBehaviour, DrawableInterface {
 		
 		if (!hasMode("boss")) { // commandos
 			if (roll("commando")) {
-				var rs = 1;
+				var count = 1;
 				// With the commando squad mode active, 30% of commando rolls spawn a group from
 				// Rand.getInt(4,8) instead of a single commando.
-				if (hasMode("commandosquad") && Rand.getDouble() < 0.3f) rs = Rand.getInt(4,8);
-				while (--rs >= 0) {
+				if (hasMode("commandosquad") && Rand.getDouble() < 0.3f) count = Rand.getInt(4,8);
+				while (--count >= 0) {
 					var commando = new Commando(this);
 					world.addDrawable(commando);
 				}
@@ -170,10 +170,10 @@ public class Game : MonoBehaviour, DrawableInterface {
 		
 		var bgColor = new Color(0,0,0);
 		for (var i = 0; i < lastCancerColors.length; i++) {
-			Color cTmp = (Color)lastCancerColors[i];
-			bgColor.r += cTmp.r;
-			bgColor.g += cTmp.g;
-			bgColor.b += cTmp.b;
+			Color cancerColor = (Color)lastCancerColors[i];
+			bgColor.r += cancerColor.r;
+			bgColor.g += cancerColor.g;
+			bgColor.b += cancerColor.b;
 		}
 		if (lastCancerColors.length > 0) {
 			// pDist ping-pongs between 0 and 1 over half a beat, scaled by the speed multiplier.
@@ -260,8 +260,8 @@ public class Game : MonoBehaviour, DrawableInterface {
 		Data.surviveTime = getSurviveTime();
 		Data.deathReason = reason;
 		for (var i = 0; i < world.drawables.length; i++) {
-			Drawable o = (Drawable)world.drawables[i];
-			o.destroy();
+			Drawable drawable = (Drawable)world.drawables[i];
+			drawable.destroy();
 		}
 		player.destroy();
 		
@@ -321,11 +321,11 @@ public class Game : MonoBehaviour, DrawableInterface {
 			// Outside extreme, 30% of bosses have size 2. In extreme, 25% have size 4, 50% size 3
 			// and the rest size 2.
 			var size = 1;
-			var rs = Rand.getDouble();
-			if (!Options.isExtreme() && rs <= 0.3f) size = 2;
+			var draw = Rand.getDouble();
+			if (!Options.isExtreme() && draw <= 0.3f) size = 2;
 			if (Options.isExtreme()) {
-				if (rs <= 0.25f) size = 4;
-				else if (rs <= 0.75f) size = 3;
+				if (draw <= 0.25f) size = 4;
+				else if (draw <= 0.75f) size = 3;
 				else size = 2;
 			}
 			Boss b = new Boss(this,size,null);
@@ -333,8 +333,8 @@ public class Game : MonoBehaviour, DrawableInterface {
 			// Adds one linked boss for each smaller size down to 1, each passed the first boss b.
 			// A size of 3 spawns bosses of size 3, 2 and 1.
 			while (--size > 0) {
-				var o = new Boss(this,size,b);
-				world.addDrawable(o);
+				var sibling = new Boss(this,size,b);
+				world.addDrawable(sibling);
 			}
 			shake(50);
 			flash(new Color(0.8f,0.8f,0.8f),3f);
@@ -361,9 +361,9 @@ public class Game : MonoBehaviour, DrawableInterface {
 			tapSprite.scale = new Vector3(0.25f,0.25f,1f);
 		}
 		
-		var sqs = SquareParticle.spawn(this,getPlayer().getLoc(),globals.playerLevelParticleMaterial,Rand.getInt(30,50));
-			for (var i = 0; i < sqs.Length; i++) {
-				sqs[i].moveSpeed *= 5f;
+		var particles = SquareParticle.spawn(this,getPlayer().getLoc(),globals.playerLevelParticleMaterial,Rand.getInt(30,50));
+			for (var i = 0; i < particles.Length; i++) {
+				particles[i].moveSpeed *= 5f;
 			}
 			
 		if (mode.sound == "body") SoundPlayer.playClip(globals.bodyEvolutionSound);
@@ -395,11 +395,11 @@ public class Game : MonoBehaviour, DrawableInterface {
 		cancerMesh.upgrade();
 		newLevelTime = getSurviveTime();
 
-		var cg = Cancer.createCancer();
-		Cancer c = cg.GetComponent<Cancer>();
-		c.setup(this,new Vector3(getPlayer().getLoc().x,getPlayer().getLoc().y,zOffset),player.getDirection(),false);
-		addCancer(c);
-		world.addDrawable(c);
+		var cancerObject = Cancer.createCancer();
+		Cancer cancer = cancerObject.GetComponent<Cancer>();
+		cancer.setup(this,new Vector3(getPlayer().getLoc().x,getPlayer().getLoc().y,zOffset),player.getDirection(),false);
+		addCancer(cancer);
+		world.addDrawable(cancer);
 		// This safe zone suspends spawns, commandos and modes.
 		safeZoneTimer = 120f;
 		
@@ -510,8 +510,8 @@ public class Game : MonoBehaviour, DrawableInterface {
 	
 	public virtual void initGUI() {
 		var scale = Options.getGUIScale();
-		var toolkit = new UIText("Intro","Intro.png");
-		var toolkit2 = new UIText("IntroInline","IntroInline.png");
+		var introText = new UIText("Intro","Intro.png");
+		var introInlineText = new UIText("IntroInline","IntroInline.png");
 		var rightOffset = 5;
 		var topOffset = 10;
 		var timerCount = 6;
@@ -519,19 +519,19 @@ public class Game : MonoBehaviour, DrawableInterface {
 		for (var i = 0; i < timerCount; i++) {
 			// Labels 0 to 2 start at "0" and the higher ones start blank, so leading zeros stay
 			// hidden until the time reaches them.
-			timerLabels[i] = toolkit.addTextInstance(i >= 3 ? "" : "0", 0f, 0f, scale, 1, Color.white, UITextAlignMode.Right, UITextVerticalAlignMode.Top);
+			timerLabels[i] = introText.addTextInstance(i >= 3 ? "" : "0", 0f, 0f, scale, 1, Color.white, UITextAlignMode.Right, UITextVerticalAlignMode.Top);
 			timerLabels[i].pixelsFromTopRight(rightOffset,topOffset);
 			topOffset = (int)(topOffset + 32*scale);
 			// The decimal point goes after the second label, splitting hundredths from whole
 			// seconds.
 			if (i == 1) {
 				topOffset = (int)(topOffset + 5*scale);
-				timerColon = toolkit.addTextInstance(".", 0f, 0f, scale, 1, Color.white, UITextAlignMode.Right, UITextVerticalAlignMode.Top);
+				timerColon = introText.addTextInstance(".", 0f, 0f, scale, 1, Color.white, UITextAlignMode.Right, UITextVerticalAlignMode.Top);
 				timerColon.pixelsFromTopRight(rightOffset,topOffset);
 				topOffset = (int)(topOffset + 15*scale);
 			}
 		}
-		evolutionLabel = toolkit.addTextInstance("Hold down and\ndrag circle to move", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		evolutionLabel = introText.addTextInstance("Hold down and\ndrag circle to move", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		evolutionLabel.pixelsFromCenter((int)(-10*scale),0);
 			
 		evolutionLines[0] = UI.firstToolkit.addSprite("line.png",0,0);
@@ -542,15 +542,15 @@ public class Game : MonoBehaviour, DrawableInterface {
 		evolutionLines[1].pixelsFromCenter((int)(17*scale),0);
 		evolutionLines[1].scale = new Vector3(0.5f*scale,0.5f*scale,0.5f*scale);
 		
-		achievementLabel = toolkit.addTextInstance(" ", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		achievementLabel = introText.addTextInstance(" ", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		achievementLabel.pixelsFromCenter((int)(-150*scale),0);
 		achievementLabel.hidden = true;
 		
-		bossLabel = toolkit2.addTextInstance("BOSS!", 0f, 0f, 1f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		bossLabel = introInlineText.addTextInstance("BOSS!", 0f, 0f, 1f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		bossLabel.pixelsFromCenter((int)(-10*scale),0);
 		bossLabel.hidden = true;
 		
-		bossDescription = toolkit.addTextInstance(" ", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Bottom);
+		bossDescription = introText.addTextInstance(" ", 0.5f, 0.5f, 0.5f*scale, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Bottom);
 		bossDescription.pixelsFromCenter((int)(-70*scale),0);
 		bossDescription.hidden = true;
 		

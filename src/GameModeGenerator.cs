@@ -229,7 +229,7 @@ public class GameModeGenerator
 		
 		for(int i = 0; i < modes.Length; i++) {
 			
-			bool b = true;
+			bool possible = true;
 			GameMode m = modes[i];
 			
 			// check if this is a boss and boss is the last mode of the level
@@ -238,35 +238,35 @@ public class GameModeGenerator
 			// check if all required modes are set
 			for(int j = 0; j < m.requires.Length; j++)
 				if(!hasMode(m.requires[j]) && !previousTempModes.Contains(m.requires[j]))
-					b = false;
+					possible = false;
 			
 			// check if no more permanent modes are left
 			if(m.permanent && nPermanentModesLeft == 0)
-				b = false;
+				possible = false;
 			
 			// Active permanent modes are never picked twice; temp modes can repeat.
 			if(currentPermanentModes.Contains(m.name))
-				b = false;
+				possible = false;
 			
 			// do not choose modes the player didn't learn yet
 			if(level < m.minLevel && Options.getDifficulty() == Difficulty.EASY)
-				b = false;
+				possible = false;
 			
 			// check mode queue
 			if( modeQueueCounter < modeQueue.Length)
 				if(modeQueue[modeQueueCounter] != m.name)
-					b = false;
+					possible = false;
 			
 			// From level 3 on easy, or level 2 on other difficulties, only "fly" may be picked
 			// until the player has it.
 			if(Options.getDifficulty() == Difficulty.EASY && level >= 3 && !hasMode("fly") && m.name != "fly")
-				b = false;
+				possible = false;
 			
 			if(Options.getDifficulty() != Difficulty.EASY && level >= 2 && !hasMode("fly") && m.name != "fly")
-				b = false;
+				possible = false;
 			
 			// voeg toe aan pot indien geen requirements zijn
-			if(b) possibleModes.push(i);
+			if(possible) possibleModes.push(i);
 		}
 		
 		if(possibleModes.length == 0)

@@ -33,11 +33,11 @@ public class MeshCollisionHandler {
 	
 	// true if point p is inside triangle abc
 	public static bool isInTriangle(Vector3 p, Vector3 a, Vector3 b, Vector3 c) {
-			bool cond1 = MeshCollisionHandler.onSameSide(p, a, b, c);
-			if (cond1) // to avoid needless recomputation
-				cond1 = MeshCollisionHandler.onSameSide(p, b, a, c);
-			if (cond1)
-				cond1 = MeshCollisionHandler.onSameSide(p, c, a, b);
-			return cond1;
+			bool inside = MeshCollisionHandler.onSameSide(p, a, b, c);
+			if (inside) // to avoid needless recomputation
+				inside = MeshCollisionHandler.onSameSide(p, b, a, c);
+			if (inside)
+				inside = MeshCollisionHandler.onSameSide(p, c, a, b);
+			return inside;
 	}
 }

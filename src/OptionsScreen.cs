@@ -161,9 +161,9 @@ public class OptionsScreen : MonoBehaviour {
 		this.soundSwitch[sound].active = true;
 		this.soundSwitch[1-sound].active = false;
 		//Low resolution
-		var highRes = (!Options.isLowRes() ? 0 : 1);
-		this.lowQualitySwitch[highRes].active = true;
-		this.lowQualitySwitch[1-highRes].active = false;
+		var lowRes = (!Options.isLowRes() ? 0 : 1);
+		this.lowQualitySwitch[lowRes].active = true;
+		this.lowQualitySwitch[1-lowRes].active = false;
 		//Difficulty
 		var difficulty = Options.getDifficulty();
 		// Exactly one of the three difficulty labels is shown, the one whose index equals the

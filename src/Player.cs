@@ -367,25 +367,25 @@ public class Player : Drawable {
 
 		Vector3[] vertices = new Vector3[lastLocs.length * 2];
 		
-	    Vector3 temp = (Vector3)lastLocs[0];
-		vertices[0] = new Vector3(temp.x, temp.y, loc.z - 2.5f);
-		vertices[1] = new Vector3(temp.x, temp.y, loc.z - 2.5f);
+	    Vector3 oldest = (Vector3)lastLocs[0];
+		vertices[0] = new Vector3(oldest.x, oldest.y, loc.z - 2.5f);
+		vertices[1] = new Vector3(oldest.x, oldest.y, loc.z - 2.5f);
 		
 		float thickness = 10f;
 		
 		for ( int i = 1; i < lastLocs.length; i++ ) {
 			Vector3 lastCoordinates = (Vector3)lastLocs[i - 1];
-			Vector3 index = (Vector3)lastLocs[i];
+			Vector3 point = (Vector3)lastLocs[i];
 
-			Vector3 difference = lastCoordinates - index;
+			Vector3 difference = lastCoordinates - point;
 			
 			float angle = Mathf.Atan2(difference.y, difference.x) + (Mathf.PI / 2);
 
 			// e.g. with 10 points, point 5 gets thickness 5 and the last gets 9.
 			float currentThickness = (thickness * i) / lastLocs.length;
 
-			vertices[i * 2] = new Vector3(index.x + currentThickness * Mathf.Cos(angle), index.y + currentThickness * Mathf.Sin(angle),  loc.z - 2.5f);
-			vertices[i * 2 + 1] = new Vector3(index.x - currentThickness * Mathf.Cos(angle), index.y - currentThickness * Mathf.Sin(angle),  loc.z - 2.5f);
+			vertices[i * 2] = new Vector3(point.x + currentThickness * Mathf.Cos(angle), point.y + currentThickness * Mathf.Sin(angle),  loc.z - 2.5f);
+			vertices[i * 2 + 1] = new Vector3(point.x - currentThickness * Mathf.Cos(angle), point.y - currentThickness * Mathf.Sin(angle),  loc.z - 2.5f);
 		}
 		
 		lastLocs.pop();

@@ -49,7 +49,7 @@ public class TestMain : MonoBehaviour{
 
 	
   public virtual void placeSphereAt(int idx, double x, double y){
-    Vector3 worldPosit = cam.ScreenToWorldPoint(new Vector3((float) x, (float) y, 100));
-    spheres[idx].transform.position = worldPosit;
+    Vector3 worldPosition = cam.ScreenToWorldPoint(new Vector3((float) x, (float) y, 100));
+    spheres[idx].transform.position = worldPosition;
   }
 }

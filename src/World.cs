@@ -23,8 +23,8 @@ public class World{
     }
 	
 	public void init(Color color){
-		GameObject prefab = Cancer.createCancer();
-		Cancer first = (Cancer) prefab.GetComponent(typeof(Cancer));
+		GameObject cancerObject = Cancer.createCancer();
+		Cancer first = (Cancer) cancerObject.GetComponent(typeof(Cancer));
 		first.setup(game, new Vector3(0, 0, 0), 0, true);
 		
 		game.addCancer(first);
