@@ -87,12 +87,12 @@ public class Boss : Drawable
 		{
 			projectileSpeed = Rand.getDouble(5, 8);
 		}
-		if (!(projectileSpeed < 6.5f))
+		if (projectileSpeed >= 6.5f)
 		{
 			this.addAbility("FAST");
 		}
 		zigZag = false;
-		if (harder && !(Rand.getDouble() >= 0.4f))
+		if (harder && Rand.getDouble() < 0.4f)
 		{
 			zigZag = true;
 			zigZagAngle = Rand.getDouble(Mathf.PI / 8, Mathf.PI / 2);
@@ -100,7 +100,7 @@ public class Boss : Drawable
 			this.addAbility("ZIG-ZAG");
 		}
 		missileAcceleration = 0;
-		if (harder && !(Rand.getDouble() >= 0.3f))
+		if (harder && Rand.getDouble() < 0.3f)
 		{
 			missileAcceleration = Rand.getDouble(0.1f, 0.2f);
 			this.addAbility("SPEED-UP");
@@ -110,7 +110,7 @@ public class Boss : Drawable
 		// branch below changes it again.
 		nProjectiles = 3;
 		// Splitting is only for lone bosses.
-		if (harder && siblings == 1 && nProjectiles <= 3 && !(Rand.getDouble() >= 0.2f))
+		if (harder && siblings == 1 && nProjectiles <= 3 && Rand.getDouble() < 0.2f)
 		{
 			missileSplit = Rand.getInt(2, 4);
 			this.addAbility("SPLITTER");
@@ -135,7 +135,7 @@ public class Boss : Drawable
 		}
 		shootReload = 0;
 		// Reload times below 60 count as the minigun ability.
-		if (!(shootSpeed >= 60))
+		if (shootSpeed < 60)
 		{
 			this.addAbility("MINIGUN");
 		}
@@ -147,11 +147,11 @@ public class Boss : Drawable
 		{
 			moveType = bro.moveType;
 		}
-		else if (!(moveTypeRand > 0.4f))
+		else if (moveTypeRand <= 0.4f)
 		{
 			moveType = MoveType.circle;
 		}
-		else if (!(moveTypeRand > 0.7f))
+		else if (moveTypeRand <= 0.7f)
 		{
 			moveType = MoveType.straight;
 		}
@@ -194,7 +194,7 @@ public class Boss : Drawable
 		}
 		missileDelay = 0;
 		// Burst staggers missiles in time; otherwise five or more missiles at once count as spray.
-		if (nProjectiles >= 3 && !(Rand.getDouble() >= 0.4f))
+		if (nProjectiles >= 3 && Rand.getDouble() < 0.4f)
 		{
 			missileDelay = Rand.getDouble(5, 8);
 			missileDelayDirection = Rand.getBoolean();
@@ -218,7 +218,7 @@ public class Boss : Drawable
 	{
 		// Last prefab is kept as a 5% rare body; the others are picked at random.
 		int bodyType = Rand.getInt(0, game.globals.bossPrefabs.Length - 2);
-		if (!(Rand.getDouble() >= 0.05f))
+		if (Rand.getDouble() < 0.05f)
 		{
 			bodyType = game.globals.bossPrefabs.Length - 1;
 		}
@@ -246,7 +246,7 @@ public class Boss : Drawable
 		Vector3 toPlayer = playerLoc - loc;
 		float distance = toPlayer.magnitude;
 		lifeTime -= dt;
-		if (!done && !(lifeTime > 0))
+		if (!done && lifeTime <= 0)
 		{
 			// Turning half a circle makes it fly away from its current facing.
 			lookDirection += (float) Math.PI;
@@ -258,7 +258,7 @@ public class Boss : Drawable
 			speed = moveSpeed;
 			loc += new Vector3(speed * Mathf.Cos(lookDirection) * dt, speed * Mathf.Sin(lookDirection) * dt, 0);
 			// Marked dead once more than 1000 units from the player, for the owner to remove.
-			if (!(distance <= 1000))
+			if (distance > 1000)
 			{
 				dead = true;
 			}
@@ -271,22 +271,22 @@ public class Boss : Drawable
 				// The circling boss faces the player, so the player-to-boss angle is the look
 				// direction plus π, wrapped into −π..π.
 				float angleToPlayer = lookDirection + (float) Math.PI;
-				if (!(angleToPlayer <= (float) Math.PI))
+				if (angleToPlayer > (float) Math.PI)
 				{
 					angleToPlayer -= 2 * (float) Math.PI;
 				}
-				else if (!(angleToPlayer >= -(float) Math.PI))
+				else if (angleToPlayer < -(float) Math.PI)
 				{
 					angleToPlayer += 2 * (float) Math.PI;
 				}
 				// Keeps the boss in the upper quarter arc, 45°–135° above the player, bouncing
 				// back at either edge.
-				if (!(angleToPlayer >= Mathf.PI / 4))
+				if (angleToPlayer < Mathf.PI / 4)
 				{
 					angleToPlayer = Mathf.PI / 4;
 					strafeSpeed = -strafeSpeed;
 				}
-				else if (!(angleToPlayer <= 3 * Mathf.PI / 4))
+				else if (angleToPlayer > 3 * Mathf.PI / 4)
 				{
 					angleToPlayer = 3 * Mathf.PI / 4;
 					strafeSpeed = -strafeSpeed;
@@ -307,7 +307,7 @@ public class Boss : Drawable
 				// Strafes sideways within 150 units either side of the player, turning at each
 				// limit.
 				float relativeX = toPlayer.x;
-				if ((!(relativeX <= 150) && strafeSpeed < 0) || (!(relativeX >= -150) && strafeSpeed > 0))
+				if ((relativeX > 150 && strafeSpeed < 0) || (relativeX < -150 && strafeSpeed > 0))
 				{
 					strafeSpeed = -strafeSpeed;
 				}
@@ -320,13 +320,13 @@ public class Boss : Drawable
 		{
 			// Approaches until no more than distanceFromPlayer above the player, then locks and
 			// records the player position for the next frame's movement.
-			if (!(loc.y - playerLoc.y <= distanceFromPlayer))
+			if (loc.y - playerLoc.y > distanceFromPlayer)
 			{
 				lookDirection = Mathf.Atan2(toPlayer.y, toPlayer.x);
 				speed = distance - distanceFromPlayer;
 				// Slows near the target distance rather than overshooting; speed is capped at
 				// moveSpeed.
-				if (!(speed <= moveSpeed))
+				if (speed > moveSpeed)
 				{
 					speed = moveSpeed;
 				}
@@ -339,7 +339,7 @@ public class Boss : Drawable
 			}
 		}
 		// Bodies touching (centres closer than summed sizes) ends the game.
-		if (!(distance >= size + game.getPlayer().size))
+		if (distance < size + game.getPlayer().size)
 		{
 			this.game.setGameOver("you ran into a boss");
 		}
@@ -348,7 +348,7 @@ public class Boss : Drawable
 		// Stored every frame because the strafe branch uses the change in player position per
 		// frame.
 		prevPlayerLoc = playerLoc;
-		if (!(shootReload <= 0))
+		if (shootReload > 0)
 		{
 			shootReload -= dt;
 		}
@@ -395,11 +395,11 @@ public class Boss : Drawable
 	/// </summary>
 	public virtual void updateToRythm(int frequency)
 	{
-		if (!done && !(lifeTime <= 0))
+		if (!done && lifeTime > 0)
 		{
 			if (locked)
 			{
-				if (!(shootReload > 0))
+				if (shootReload <= 0)
 				{
 					shootReload = shootSpeed;
 					shootReload *= Rand.getDouble(0.3f, 1.3f);

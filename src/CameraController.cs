@@ -66,12 +66,12 @@ public class CameraController : MonoBehaviour
 		// Euler x is read back in 0–360; a target angle outside that range makes the camera take
 		// the long way round.
 		float newAngle = transform.localEulerAngles.x;
-		if (!(Mathf.Abs(targetAngle - newAngle) <= float.Epsilon))
+		if (Mathf.Abs(targetAngle - newAngle) > float.Epsilon)
 		{
 			float aDelta = targetAngle - newAngle;
 			// Steps move at most rotateSpeed per second: 80°/s at 60 fps is about 1.33° per frame;
 			// smaller gaps close in one step.
-			if (!(Mathf.Abs(aDelta) <= rotateSpeed * dt))
+			if (Mathf.Abs(aDelta) > rotateSpeed * dt)
 			{
 				aDelta = aDelta / Mathf.Abs(targetAngle - newAngle) * rotateSpeed * dt;
 			}
@@ -79,11 +79,11 @@ public class CameraController : MonoBehaviour
 			transform.localEulerAngles = new Vector3(newAngle, 0, 0);
 		}
 		float newY = transform.localPosition.y;
-		if (!(Mathf.Abs(targetY - newY) <= float.Epsilon))
+		if (Mathf.Abs(targetY - newY) > float.Epsilon)
 		{
 			float yDelta = targetY - newY;
 			// Height moves the same way, capped at 500 units per second.
-			if (!(Mathf.Abs(yDelta) <= moveSpeed * dt))
+			if (Mathf.Abs(yDelta) > moveSpeed * dt)
 			{
 				yDelta = yDelta / Mathf.Abs(targetY - newY) * moveSpeed * dt;
 			}
@@ -98,7 +98,7 @@ public class CameraController : MonoBehaviour
 		}
 		// Runs each frame without moving too, but the timer only grows while moving and reset sets
 		// it back to zero.
-		if (!(timer <= 1))
+		if (timer > 1)
 		{
 			this.reset();
 		}

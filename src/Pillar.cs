@@ -78,7 +78,7 @@ public class Pillar : Drawable, DamageTaker {
 		
 		// Each pillar has about a 50% chance of moving when the mode is on; rabiespillar below
 		// makes every one move whatever this draw gave.
-		if ( game.hasMode("movingpillar") && !(Rand.getDouble() >= 0.5f) ) {
+		if ( game.hasMode("movingpillar") && Rand.getDouble() < 0.5f ) {
 			moving = true;
 			moveSpeed = 2.0f;
 			
@@ -136,7 +136,7 @@ public class Pillar : Drawable, DamageTaker {
 			if ( moving && !(phaseTime < 40 || phaseTime > 60) ) {
 				loc.x = loc.x + moveSpeed * Mathf.Cos(angle);
 				loc.y = loc.y + moveSpeed * Mathf.Sin(angle);
-			} else if ( !(phaseTime <= 60)) {
+			} else if ( phaseTime > 60) {
 				jumping = false;
 			}
 			

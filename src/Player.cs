@@ -123,13 +123,13 @@ public class Player : Drawable {
 				}
 				
 				if ( platform != null )
-					if ( !(loc.z >= platform.position.z - fallSpeed * 4) )
+					if ( loc.z < platform.position.z - fallSpeed * 4 )
 						state = Movement.falling;
 			}
 		}
 		
 		// No jumping within 50 units of the origin.
-		if ( state == Movement.moving && game.hasMode("jump") && !(Vector.Distance2D(loc, Vector3.zero) <= 50) ) {
+		if ( state == Movement.moving && game.hasMode("jump") && Vector.Distance2D(loc, Vector3.zero) > 50 ) {
 			if ( game.isMobile() ) {
 				if ( touchInterpreter.isJumping() ) {
 					state = Movement.jumping;
@@ -170,11 +170,11 @@ public class Player : Drawable {
 			loc.z = loc.z + drop;
 			currentHeight = currentHeight - drop;
 			
-			if ( !(currentHeight >= 0) )
+			if ( currentHeight < 0 )
 				currentHeight = 0;
 			
 			if ( !dying && platform != null )
-				if ( !(loc.z < platform.position.z) ) {
+				if ( loc.z >= platform.position.z ) {
 					loc.z = platform.position.z;
 					state = Movement.moving;
 					farFall = false;
@@ -193,7 +193,7 @@ public class Player : Drawable {
 				}
 			
 			if ( platform != null )
-				if ( !(platform.position.z - loc.z <= 300) && !farFall ) {
+				if ( platform.position.z - loc.z > 300 && !farFall ) {
 					farFall = true;
 					
 					((SoundPlayer)shape.GetComponent(typeof(SoundPlayer))).play(3);
@@ -201,7 +201,7 @@ public class Player : Drawable {
 			
 			// With no height left and nothing below, death waits for a countdown before game over,
 			// so the fall can still be seen.
-			if ( !(currentHeight > 0) && platform == null && !dying ) {
+			if ( currentHeight <= 0 && platform == null && !dying ) {
 				((SoundPlayer)shape.GetComponent(typeof(SoundPlayer))).play(3);
 				dying = true;
 				fallingToDeathCountdown = 75; // 1 sec
@@ -210,7 +210,7 @@ public class Player : Drawable {
 			if ( dying ) {
 				fallingToDeathCountdown = fallingToDeathCountdown - dt;
 				
-				if ( !(fallingToDeathCountdown >= 0) )
+				if ( fallingToDeathCountdown < 0 )
 					game.setGameOver("You fell into the void!");
 			}
 		} else if ( state == Movement.jumping ) {
@@ -218,7 +218,7 @@ public class Player : Drawable {
 				
 			// Below minJumpHeight the ball always keeps rising; above it, it rises only in fly
 			// mode while the jump input stays held.
-			if ( !(currentHeight >= minJumpHeight) ) // nested to prevent if && &&'s
+			if ( currentHeight < minJumpHeight ) // nested to prevent if && &&'s
 				jumpingOn = true;
 			else if ( game.hasMode("fly") )
 				if ( game.isMobile() ) {
@@ -331,7 +331,7 @@ public class Player : Drawable {
 		
 		// Samples are taken only on every fifth tick and then with chance dt, and at most 20
 		// points are kept.
-		if ( game.tick % playerTrackTicks == 0 && !(Rand.getDouble() >= dt) ) {
+		if ( game.tick % playerTrackTicks == 0 && Rand.getDouble() < dt ) {
 			lastLocs.push(new Vector3(loc.x, loc.y, loc.z));
 			
 			if ( lastLocs.length > 20 )
@@ -340,7 +340,7 @@ public class Player : Drawable {
 		
 		if ( moving )
 			if ( !farFall || platform == null )
-				if ( !Options.isLowRes() && !(Rand.getDouble() >= dt) )
+				if ( !Options.isLowRes() && Rand.getDouble() < dt )
 					SquareParticle.spawn(game, loc, game.globals.playerParticleMaterial, Rand.getInt(0, 2));
 		
 		game.globals.cameraTarget.transform.position = new Vector3(loc.x, loc.y, loc.z + currentHeight);

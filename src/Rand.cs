@@ -44,7 +44,7 @@ public class Rand {
 			
 			w = x1 * x1 + x2 * x2;
 			
-			if ( !(w >= 1.0f) )
+			if ( w < 1.0f )
 				break;
 		}
 		
