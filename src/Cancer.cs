@@ -24,7 +24,7 @@ public class Cancer : MonoBehaviour, Drawable {
     public static void generateCancers(GameObject cancerPrefab, Material cancerMaterial) {
         var i = 0;
         
-        while (i < (50)) {
+        while (i < 50) {
             
             var o = (GameObject) Instantiate(cancerPrefab);
             DontDestroyOnLoad(o);
@@ -42,14 +42,14 @@ public class Cancer : MonoBehaviour, Drawable {
     /// </summary>
     public static GameObject createCancer() {
         
-        if ((freeCancers.Count == 0)) {
+        if (freeCancers.Count == 0) {
             
             return null;
         }
         
         var o = freeCancers[0];
         // Parked far off until setup and updateShape move it to its real location.
-        o.transform.position = new Vector3(0, 0, -(10000));
+        o.transform.position = new Vector3(0, 0, -10000);
         o.active = true;
         freeCancers.RemoveAt(0);
         
@@ -90,7 +90,7 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // Every cell set up here counts as initial. Only the very first is smaller at 200 and
         // pointed straight up at π/2; the others start at 300.
-        if ((!(veryFirstCancer))) {
+        if (!veryFirstCancer) {
             this.radius = 300;
             this.targetRadius = 300;
         } else {
@@ -141,21 +141,17 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // Nothing spawns when the player is already close, for example within 450 of a cell with
         // target radius 300. Initial cells and boss mode also spawn nothing.
-        if (((distance < (targetRadius * 1.5)) || initialCancer || game.hasMode("boss"))) {
+        if ((distance < (targetRadius * 1.5)) || initialCancer || game.hasMode("boss")) {
             nSpawnSomething = 0;
         } else {
             
             // This gives 60% one spawn, 30% two and 10% three.
-            if ((r <= 0.6f)) {
+            if (r <= 0.6f) {
                 nSpawnSomething = 1;
+            } else if (r <= 0.9f) {
+                nSpawnSomething = 2;
             } else {
-                
-                if ((r <= 0.9f)) {
-                    nSpawnSomething = 2;
-                } else {
-                    nSpawnSomething = 3;
-                }
-                
+                nSpawnSomething = 3;
             }
             
         }
@@ -170,13 +166,13 @@ public class Cancer : MonoBehaviour, Drawable {
         };
         // Each type is tried at most once. Starting from a random offset keeps the list order from
         // always favouring the first entries when the budget is small.
-        int offset = Rand.getInt(0, ((toSpawn.Length) - 1));
+        int offset = Rand.getInt(0, toSpawn.Length - 1);
         
-        for (i = 0; (i < (toSpawn.Length)); i++) {
-            var index = ((offset + i) % (toSpawn.Length));
+        for (i = 0; i < toSpawn.Length; i++) {
+            var index = (offset + i) % toSpawn.Length;
             String spawnType = toSpawn[index];
             
-            if (((nSpawnSomething > 0) && game.roll(spawnType))) {
+            if ((nSpawnSomething > 0) && game.roll(spawnType)) {
                 spawn(spawnType);
                 nSpawnSomething--;
             }
@@ -202,18 +198,14 @@ public class Cancer : MonoBehaviour, Drawable {
         // forced the first time its mode appears.
         if (game.hasMode("movingcancer")) {
             
-            if (((Rand.getDouble() < 0.1f) || game.modeFirstTime("movingcancer"))) {
+            if ((Rand.getDouble() < 0.1f) || game.modeFirstTime("movingcancer")) {
                 shakeSpeed = 1.5f;
             }
             
-        } else {
+        } else if (game.hasMode("shakingcancer")) {
             
-            if (game.hasMode("shakingcancer")) {
-                
-                if (((Rand.getDouble() < 0.1f) || game.modeFirstTime("shakingcancer"))) {
-                    shakeSpeed = 0.5f;
-                }
-                
+            if ((Rand.getDouble() < 0.1f) || game.modeFirstTime("shakingcancer")) {
+                shakeSpeed = 0.5f;
             }
             
         }
@@ -222,7 +214,7 @@ public class Cancer : MonoBehaviour, Drawable {
         
         if (game.hasMode("longshrinkingcancer")) {
             
-            if (((Rand.getDouble() < 0.1f) || game.modeFirstTime("longshrinkingcancer"))) {
+            if ((Rand.getDouble() < 0.1f) || game.modeFirstTime("longshrinkingcancer")) {
                 shrinkSpeed = 1;
             }
             
@@ -231,7 +223,7 @@ public class Cancer : MonoBehaviour, Drawable {
         // This is checked after the long variant, so when both hit the 0.5 speed wins.
         if (game.hasMode("shrinkingcancer")) {
             
-            if (((Rand.getDouble() < 0.1f) || game.modeFirstTime("shrinkingcancer"))) {
+            if ((Rand.getDouble() < 0.1f) || game.modeFirstTime("shrinkingcancer")) {
                 shrinkSpeed = 0.5f;
             }
             
@@ -243,13 +235,13 @@ public class Cancer : MonoBehaviour, Drawable {
         // die resets the layer to 0.
         gameObject.layer = 9;
         
-        if (((initialCancer && (level >= 3)))) {
+        if (initialCancer && (level >= 3)) {
             gameObject.transform.eulerAngles = new Vector3(0, 0, 90);
         } else {
             
             // From level 3 on, children face their growth direction, for example parentAngle π/2
             // gives 90°.
-            if ((!(initialCancer) && (level >= 3))) {
+            if (!initialCancer && (level >= 3)) {
                 gameObject.transform.eulerAngles = new Vector3(0, 0, 180 / Mathf.PI * parentAngle);
             } else {
                 gameObject.transform.eulerAngles = new Vector3(0, 0, 0);
@@ -261,34 +253,26 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // Level text is shown only on initial cells from level 2 on. It is tilted back and lifted
         // 150 in y and pushed 225 toward negative z from the cell.
-        if ((initialCancer && (lvl > 1))) {
-            levelText = FlyingText.GetObject((("Level\n") + lvl));
+        if (initialCancer && (lvl > 1)) {
+            levelText = FlyingText.GetObject("Level\n" + lvl);
             levelText.AddComponent(typeof(Faller));
             levelText.transform.position = loc;
             levelText.renderer.material.color = Color.Lerp(levelText.renderer.material.color, new Color(1, 1, 1), 0.1f);
             
-            if ((lvl == 2)) {
+            if (lvl == 2) {
                 levelText.transform.localScale = new Vector3(50, 50, 1);
-            } else {
-                
-                if ((lvl == 3)) {
-                    levelText.transform.localScale = new Vector3(60, 60, 1);
-                } else {
-                    
-                    if ((lvl >= 4)) {
-                        levelText.transform.localScale = new Vector3(45, 45, 1);
-                    }
-                    
-                }
-                
+            } else if (lvl == 3) {
+                levelText.transform.localScale = new Vector3(60, 60, 1);
+            } else if (lvl >= 4) {
+                levelText.transform.localScale = new Vector3(45, 45, 1);
             }
             
-            levelText.transform.eulerAngles = new Vector3(-(25), 0, 0);
-            var z = (levelText.transform.position.z - 225);
+            levelText.transform.eulerAngles = new Vector3(-25, 0, 0);
+            var z = levelText.transform.position.z - 225;
             var textPos = levelText.transform.position;
             textPos.z = z;
             levelText.transform.position = textPos;
-            z = (levelText.transform.position.y + 150);
+            z = levelText.transform.position.y + 150;
             textPos = levelText.transform.position;
             textPos.y = z;
             levelText.transform.position = textPos;
@@ -303,7 +287,7 @@ public class Cancer : MonoBehaviour, Drawable {
         double r;
         int amount;
         
-        if (((spawn == "shield"))) {
+        if (spawn == "shield") {
             amount = 0;
             
             if (game.hasMode("mobs")) {
@@ -311,22 +295,18 @@ public class Cancer : MonoBehaviour, Drawable {
                 
                 // With mobs this gives 50% one, 30% two and 20% three. Otherwise it gives 70% one
                 // and 30% two.
-                if ((r < 0.5f)) {
+                if (r < 0.5f) {
                     amount = 1;
+                } else if (r < 0.8f) {
+                    amount = 2;
                 } else {
-                    
-                    if ((r < 0.8f)) {
-                        amount = 2;
-                    } else {
-                        amount = 3;
-                    }
-                    
+                    amount = 3;
                 }
                 
             } else {
                 r = Rand.getDouble();
                 
-                if ((r < 0.7f)) {
+                if (r < 0.7f) {
                     amount = 1;
                 } else {
                     amount = 2;
@@ -336,14 +316,14 @@ public class Cancer : MonoBehaviour, Drawable {
             
             if (game.hasMode("rabiesmobs")) {
                 // Truncation gives 2 for any draw below 3.
-                amount = ((int) (Rand.getDouble(2, 3)));
+                amount = (int) Rand.getDouble(2, 3);
             }
             
             for (int i = 0; (i < amount); i++) {
                 var angle = Rand.getDouble(0, (2 * Mathf.PI));
                 // Uses the target radius because the cell may still be growing. Enemies land
                 // within 60% of it, for example within 180 for a radius of 300.
-                var radius = Rand.getDouble(0, ((getTargetRadius() * 0.6f)));
+                var radius = Rand.getDouble(0, getTargetRadius() * 0.6f);
                 
                 var spawnLoc = new Vector3((loc.x + (radius * Mathf.Cos(angle))), (loc.y + (radius * Mathf.Sin(angle))), loc.z);
                 
@@ -353,16 +333,16 @@ public class Cancer : MonoBehaviour, Drawable {
             
         }
         
-        if (((spawn == "roller"))) {
+        if (spawn == "roller") {
             var roller = new Roller(game, this, parentAngle);
             game.world.addDrawable(roller);
         }
         
-        if (((spawn == "tunnel"))) {
+        if (spawn == "tunnel") {
             
             // 20% of the time in smalltunnel mode, several small tunnels replace one normal
             // tunnel.
-            if ((game.hasMode("smalltunnel") && (Rand.getDouble() < 0.2f))) {
+            if (game.hasMode("smalltunnel") && (Rand.getDouble() < 0.2f)) {
                 amount = Rand.getInt(2, 4);
                 
                 for (int i = 0; (i < amount); i++) {
@@ -377,19 +357,15 @@ public class Cancer : MonoBehaviour, Drawable {
             
         }
         
-        if (((spawn == "pillar"))) {
+        if (spawn == "pillar") {
             r = Rand.getDouble();
             
-            if ((r <= 0.6)) {
+            if (r <= 0.6) {
                 amount = 1;
+            } else if (r <= 0.9) {
+                amount = 2;
             } else {
-                
-                if ((r <= 0.9)) {
-                    amount = 2;
-                } else {
-                    amount = 3;
-                }
-                
+                amount = 3;
             }
             
             for (int i = 0; (i < amount); i++) {
@@ -399,13 +375,13 @@ public class Cancer : MonoBehaviour, Drawable {
             
         }
         
-        if (((spawn == "debris"))) {
+        if (spawn == "debris") {
             var debris = new Debris(game, this);
             game.world.addDrawable(debris);
         }
         
         // Same spawn as debris. The second list entry gives debris a second roll.
-        if (((spawn == "moredebris"))) {
+        if (spawn == "moredebris") {
             var debris = new Debris(game, this);
             game.world.addDrawable(debris);
         }
@@ -416,8 +392,8 @@ public class Cancer : MonoBehaviour, Drawable {
         gameObject.transform.position = loc;
         
         // Skips rewriting the transform when the diameter has not changed.
-        if ((!(Mathf.Approximately(gameObject.transform.localScale.x, (radius * 2))))) {
-            gameObject.transform.localScale = new Vector3((radius * 2), (radius * 2), (((radius * 2) + 0.001f)));
+        if (!Mathf.Approximately(gameObject.transform.localScale.x, radius * 2)) {
+            gameObject.transform.localScale = new Vector3(radius * 2, radius * 2, radius * 2 + 0.001f);
         }
         
     }
@@ -430,7 +406,7 @@ public class Cancer : MonoBehaviour, Drawable {
         }
         
         // Uses 2D distance with a 5-unit margin, so height does not matter.
-        var touchingPlayer = ((Vector.Distance2D(loc, game.getPlayer().getLoc()) < (radius + 5)));
+        var touchingPlayer = Vector.Distance2D(loc, game.getPlayer().getLoc()) < radius + 5;
         
         if (touchingPlayer) {
             steppedOn = true;
@@ -438,16 +414,16 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // Age counts only after full growth. With speed multiplier 2 the cell dies at age 200
         // instead of 400.
-        if (((age > (400 / game.getSpeedMultiplier())))) {
+        if (age > (400 / game.getSpeedMultiplier())) {
             die();
         }
         
-        if ((level != game.getLevel())) {
+        if (level != game.getLevel()) {
             die();
         }
         
         // A cell dies once the player has stood on it and stepped off.
-        if (((steppedOn && !dying) && !touchingPlayer)) {
+        if ((steppedOn && !dying) && !touchingPlayer) {
             die();
         }
         
@@ -457,7 +433,7 @@ public class Cancer : MonoBehaviour, Drawable {
             change = true;
             gameObject.transform.Rotate(deathRotation);
             
-            if (((loc.z - game.getPlayer().getLoc().z) > 2200)){
+            if ((loc.z - game.getPlayer().getLoc().z) > 2200){
                 dead = true;
             }
             
@@ -465,23 +441,19 @@ public class Cancer : MonoBehaviour, Drawable {
         
         float growSpeed;
         
-        if ((!(isFullGrown()))) {
+        if (!isFullGrown()) {
             growSpeed = this.growSpeed;
             
             // Level 4 grows 1.25× faster. For example base 8 with speedboost gives 8 / 0.8 × 1.25
             // = 12.5 per unit of dt, before the game speed multiplier.
-            if ((this.level == 4)) {
+            if (this.level == 4) {
                 growSpeed = growSpeed / 0.8f;
             }
             
             if (this.game.hasMode("megaspeedboost")) {
-                growSpeed *= (1.35f);
-            } else {
-                
-                if (this.game.hasMode("speedboost")) {
-                    growSpeed *= (1.25f);
-                }
-                
+                growSpeed *= 1.35f;
+            } else if (this.game.hasMode("speedboost")) {
+                growSpeed *= 1.25f;
             }
             
             radius += (growSpeed * dt * game.getSpeedMultiplier());
@@ -495,10 +467,10 @@ public class Cancer : MonoBehaviour, Drawable {
                 fullGrown = true;
             }
             
-        } else if (!(this.dying)) {
+        } else if (!this.dying) {
             age += dt;
             
-            if ((shakeSpeed > 0)) {
+            if (shakeSpeed > 0) {
                 direction += Rand.getDouble(-0.1f, 0.1f) * dt;
                 change = true;
                 loc += (new Vector3(shakeSpeed * Mathf.Cos(direction) * dt, shakeSpeed * Mathf.Sin(direction) * dt, 0));
@@ -506,23 +478,23 @@ public class Cancer : MonoBehaviour, Drawable {
                 // Drifting stops after age 100, or after age 200 in longmovingcancer.
                 if (game.hasMode("longmovingcancer")) {
                     
-                    if ((age > 200)) {
+                    if (age > 200) {
                         shakeSpeed = 0;
                     }
                     
-                } else if ((age > 100)) {
+                } else if (age > 100) {
                     shakeSpeed = 0;
                 }
                 
             }
             
-            if ((shrinkSpeed > 0)) {
+            if (shrinkSpeed > 0) {
                 radius -= (shrinkSpeed * dt);
                 change = true;
                 
                 // Shrinking stops once the radius is below 100. The last step can undershoot by up
                 // to shrinkSpeed × dt.
-                if ((radius < 100)) {
+                if (radius < 100) {
                     shrinkSpeed = 0;
                 }
                 
@@ -532,10 +504,10 @@ public class Cancer : MonoBehaviour, Drawable {
         
         float z;
         
-        if ((!((levelText == null)))) {
+        if (levelText != null) {
             
             // Once the player is past it, the text slides 6 per frame. This is not scaled by dt.
-            if ((levelText.transform.position.z < game.getPlayer().getLoc().z)) {
+            if (levelText.transform.position.z < game.getPlayer().getLoc().z) {
                 z = (levelText.transform.position.z - 6);
                 var textPos = levelText.transform.position;
                 textPos.z = z;
@@ -544,7 +516,7 @@ public class Cancer : MonoBehaviour, Drawable {
             
         }
         
-        if ((change)) {
+        if (change) {
             updateShape();
         }
         
@@ -553,13 +525,13 @@ public class Cancer : MonoBehaviour, Drawable {
     public virtual void updateToRythm(int frequency) {
         
         // Only the frequency-0 beat splits cells.
-        if ((frequency != 0)) {
+        if (frequency != 0) {
             return;
         }
         
         // The nChildren < maxChildren check keeps a cell from splitting twice. Splitting also
         // requires the player to be within 400.
-        if ((isFullGrown() && nChildren < maxChildren && Vector3.Distance(loc, game.getPlayer().getLoc())<400 && meshLevel == game.getLevel())){
+        if (isFullGrown() && nChildren < maxChildren && Vector3.Distance(loc, game.getPlayer().getLoc())<400 && meshLevel == game.getLevel()){
             // A split cell leaves activeCancers here, so destroy skips the removal later.
             removeFromActiveCancers();
             
@@ -567,18 +539,14 @@ public class Cancer : MonoBehaviour, Drawable {
                 var angle = Mathf.PI / 2;
                 
                 // Initial cells always send their child straight up at π/2.
-                if ((!(initialCancer))) {
+                if (!initialCancer) {
                     // Jitter is π/20 by default, π/8 with cancerangle2 and π/14 with cancerangle.
                     var angleTol = Mathf.PI / 20;
                     
                     if (this.game.hasMode("cancerangle2")) {
                         angleTol = Mathf.PI / 8;
-                    } else {
-                        
-                        if (this.game.hasMode("cancerangle")) {
-                            angleTol = Mathf.PI / 14;
-                        }
-                        
+                    } else if (this.game.hasMode("cancerangle")) {
+                        angleTol = Mathf.PI / 14;
                     }
                     
                     // Spreads several children π/4 apart. With maxChildren 2, child 0 aims at
@@ -596,7 +564,7 @@ public class Cancer : MonoBehaviour, Drawable {
                         minAngleAllowed = Mathf.PI / 3;
                     }
                     
-                    if ((minAngle < minAngleAllowed)) {
+                    if (minAngle < minAngleAllowed) {
                         minAngle = minAngleAllowed;
                     }
                     
@@ -619,12 +587,12 @@ public class Cancer : MonoBehaviour, Drawable {
         var timeToPass = game.getRythmTime();
         // This is the distance the player covers in one beat, for example speed 5 × 0.4 s × 60 FPS
         // = 120.
-        var distance = (((playerSpeed * timeToPass) * Data.FPS));
+        var distance = playerSpeed * timeToPass * Data.FPS;
         distance *= Rand.getDouble(0.8f, 1.2f);
         
         // Children grow 30% farther when the player is within 350.
-        if ((!(Vector3.Distance(loc, game.getPlayer().getLoc()) >= 350))) {
-            distance *= (1.3f);
+        if (!(Vector3.Distance(loc, game.getPlayer().getLoc()) >= 350)) {
+            distance *= 1.3f;
         }
         
         // Offset from the parent's centre. The beat distance also becomes the child's target
@@ -632,14 +600,10 @@ public class Cancer : MonoBehaviour, Drawable {
         var speed = (getTargetRadius() + distance);
         var speedMultiplier = 1.0f;
         
-        if ((this.level == 4)) {
+        if (this.level == 4) {
             speedMultiplier = 0.7f;
-        } else {
-            
-            if ((this.level >= 5)) {
-                speedMultiplier = 0.8f;
-            }
-            
+        } else if (this.level >= 5) {
+            speedMultiplier = 0.8f;
         }
         
         speed *= speedMultiplier;
@@ -649,22 +613,18 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // 20% of the time in fly or jump mode, the child is pushed 20–140 units farther out.
         // Otherwise the offset is halved, so the child overlaps its parent.
-        if (((this.game.hasMode("fly") || this.game.hasMode("jump")) && (Rand.getDouble() < 0.2f))) {
+        if ((this.game.hasMode("fly") || this.game.hasMode("jump")) && (Rand.getDouble() < 0.2f)) {
             
-            if ((this.game.hasMode("fly"))) {
+            if (this.game.hasMode("fly")) {
                 speed += Rand.getDouble(20, 140);
+            } else if (this.game.getLevel() >= 2) {
+                speed += Rand.getDouble(20, 90);
             } else {
-                
-                if ((this.game.getLevel() >= 2)) {
-                    speed += Rand.getDouble(20, 90);
-                } else {
-                    speed += Rand.getDouble(20, 40);
-                }
-                
+                speed += Rand.getDouble(20, 40);
             }
             
         } else {
-            speed *= (0.5f);
+            speed *= 0.5f;
         }
         
         var childLoc = new Vector3((loc.x + (speed * Mathf.Cos(angle))), (loc.y + (speed * Mathf.Sin(angle))), game.getZOffset());
@@ -673,7 +633,7 @@ public class Cancer : MonoBehaviour, Drawable {
         nChildren++;
         var childObj = createCancer();
         
-        if ((!((childObj == null)))) {
+        if (childObj != null) {
             var childCancer = (Cancer) childObj.GetComponent(typeof(Cancer));
             // The child starts at radius 0.01 and grows to distance.
             childCancer.setup(game, childLoc, distance, 0.01f, angle, splitAge + 1);
@@ -685,30 +645,30 @@ public class Cancer : MonoBehaviour, Drawable {
 
     public virtual void disintegrateMesh() {
         
-        if ((!(game.hasMode("brokenfloors")))) {
+        if (!game.hasMode("brokenfloors")) {
             return;
         }
         
-        if ((initialCancer)) {
+        if (initialCancer) {
             return;
         }
         
         var prob = 0.1f;
         
-        if ((game.hasMode("morebrokenfloors"))) {
+        if (game.hasMode("morebrokenfloors")) {
             prob = 0.2f;
         }
         
         // This has a 10% chance, or 20% with morebrokenfloors.
-        if ((Rand.getDouble() < prob)) {
+        if (Rand.getDouble() < prob) {
             
             var mesh = ((MeshFilter) GetComponent(typeof(MeshFilter))).mesh;
             var verts = mesh.vertices;
             
             // Triangle meshes with 4 vertices are never dented. Index 0 is the centre and is never
             // moved; a rim vertex is pulled in to 5–30% of its distance.
-            if (((verts.Length > 4))) {
-                var vertex = Rand.getInt(1, ((mesh.vertices.Length) - 1));
+            if (verts.Length > 4) {
+                var vertex = Rand.getInt(1, mesh.vertices.Length - 1);
                 verts[vertex] *= Rand.getDouble(0.05f, 0.3f);
                 mesh.vertices = verts;
                 mesh.RecalculateNormals();
@@ -721,7 +681,7 @@ public class Cancer : MonoBehaviour, Drawable {
     public virtual void die() {
         
         // Safe to call repeatedly; only the first call has any effect.
-        if ((dying)) {
+        if (dying) {
             return;
         }
         
@@ -730,7 +690,7 @@ public class Cancer : MonoBehaviour, Drawable {
         gameObject.layer = 0;
         gameObject.collider.enabled=false;
         
-        if ((!((levelText == null)))) {
+        if (levelText != null) {
             ((Faller) levelText.GetComponent(typeof(Faller))).fall();
         }
         
@@ -742,7 +702,7 @@ public class Cancer : MonoBehaviour, Drawable {
         for (int i = 0; (i < activeCancers.length); i++) {
             var cancer = (Cancer) activeCancers[i];
             
-            if ((cancer == this)) {
+            if (cancer == this) {
                 activeCancers.RemoveAt(i);
                 break;
             }
@@ -762,7 +722,7 @@ public class Cancer : MonoBehaviour, Drawable {
         var rel = new Vector3(((loc.x - this.loc.x) / (radius * 2)), ((loc.y - this.loc.y) / (radius * 2)), 0);
         var angle = Mathf.Atan2(rel.y, rel.x);
         // Undoes the cell's z rotation so the point lines up with the unrotated mesh.
-        angle -= (((transform.eulerAngles.z / 180) * Mathf.PI));
+        angle -= transform.eulerAngles.z / 180 * Mathf.PI;
         var magnitude = rel.magnitude;
         rel = new Vector3((magnitude * Mathf.Cos(angle)), (magnitude * Mathf.Sin(angle)), 0);
         return MeshCollisionHandler.isCollision(((MeshFilter) GetComponent(typeof(MeshFilter))).mesh, rel);
@@ -797,14 +757,14 @@ public class Cancer : MonoBehaviour, Drawable {
         
         // A cell that already split left activeCancers in updateToRythm, so it is removed only
         // when it never split. It stays in allCancers.
-        if ((((nChildren < maxChildren) || (maxChildren == 0)))) {
+        if ((nChildren < maxChildren) || (maxChildren == 0)) {
             removeFromActiveCancers();
         }
         
         gameObject.active = false;
         freeCancers.Add(gameObject);
         
-        if ((!((levelText == null)))) {
+        if (levelText != null) {
             Destroy(levelText);
         }
         

@@ -33,7 +33,7 @@ public class CancerMesh {
         material.color = color;
         game.lastCancerColors.push(color);
         
-        if ((game.lastCancerColors.length > 10)) {
+        if (game.lastCancerColors.length > 10) {
             game.lastCancerColors.RemoveAt(0);
         }
         
@@ -45,20 +45,12 @@ public class CancerMesh {
     public virtual void upgrade() {
         level += 1;
         
-        if ((level == 2)) {
+        if (level == 2) {
             generateMesh(8);
-        } else {
-            
-            if ((level == 3)) {
-                generateMesh(4);
-            } else {
-                
-                if ((level == 4)) {
-                    generateMesh(3);
-                }
-                
-            }
-            
+        } else if (level == 3) {
+            generateMesh(4);
+        } else if (level == 4) {
+            generateMesh(3);
         }
         
     }
