@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9-12 (cuboids, commandos, rollers/torussians/pylonians/meteors, bosses) and 17 (touch).
+// Cuboids, commandos, rollers, torussians, pylonians, meteors, bosses and touch steering.
 public class EnemyTests {
 	// Menu, help, then a round in which the ball has rolled 80 up the first platform and stopped.
 	static Play Round(params string[] args) {
@@ -230,7 +230,7 @@ public class EnemyTests {
 		Played(play, "missile");
 	}
 
-	// Job 17: on a touch screen a drag begun in the lower third steers along the arrow, a second finger jumps.
+	// On a touch screen a drag begun in the lower third steers along the arrow, a second finger jumps.
 	[Fact]
 	public void TouchDragSteersAndSecondFingerJumps() {
 		var play = new Play("--dpi", "160");

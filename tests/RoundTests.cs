@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5-8, 13, 18, 19, 22, 23: the round, its evolution, platforms, jumping, damage, extreme, low res, camera and background.</summary>
+/// <summary>The round, its evolution, platforms, jumping, damage, extreme, low res, camera and background.</summary>
 public class RoundTests {
 	// Menu, Play, the help's click: a round, the player not yet moving.
 	static Play Round(params string[] before) {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Sound, the logger, the scalers, the debug views and the helpers the jobs rest on.</summary>
+/// <summary>Sound, the logger, the scalers, the debug views and the helpers the game rests on.</summary>
 public class SupportTests {
 	static GameObject[] Live(string name) { return Engine.Live().Where(g => g.name == name).ToArray(); }
 	static Play Round(params string[] args) {
